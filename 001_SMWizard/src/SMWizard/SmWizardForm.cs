@@ -16,7 +16,9 @@ namespace SMWizard
 		Back       = 0x1,
 		Next       = 0x2,
 		Finish     = 0x4,
-		DisabledFinish = 0x8
+		DisabledFinish = 0x8,
+		// Names the wizard pages use for the same flags.
+		None = 0, wbNone = None, wbBack = Back, wbNext = Next, WIZ_NEXT = Next, WIZ_FINISH = Finish
 	}
 
 	/// <summary>
