@@ -139,6 +139,23 @@ namespace DBCommonTools
             }
         }
 
+        /// <summary>
+        /// The values go beside the SQL text, each after a NUL character; the service binds them to
+        /// the SQL's ? marks in order.
+        /// </summary>
+        public static bool ExecuteSQL(string sql, params string[] values)
+        {
+            return ExecuteSQL(sql + WithValues(values));
+        }
+
+        static string WithValues(string[] values)
+        {
+            string text = "";
+            foreach (string value in values)
+                text += "\0" + value;
+            return text;
+        }
+
         public static bool GetRecordsetOfSQL(out Recordset recSet, string sql)
         {
             LogFile.WriteLog(SOFTWARE_PART.TRAY, "GetRecordsetOfSQL() - " + sql);
@@ -187,6 +204,11 @@ namespace DBCommonTools
                 MessageBox.Show("DBCommon: " + e.Message);
                 return false;
             }
+        }
+
+        public static bool GetRecordsetOfSQL(out Recordset recSet, string sql, params string[] values)
+        {
+            return GetRecordsetOfSQL(out recSet, sql + WithValues(values));
         }
     }
 }
