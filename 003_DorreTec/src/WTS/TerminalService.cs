@@ -270,9 +270,9 @@ namespace WTS
             // depends on the process bitness.
             int dataSize = Marshal.SizeOf(ptrType);
             int n = (int)count;
-            // The address is held as a 32-bit int, so this pointer arithmetic only holds in a
-            // 32-bit process.
-            int current = (int)pp;
+            // The address is held as a 64-bit long, so this pointer arithmetic also holds in a
+            // 64-bit process.
+            long current = (long)pp;
 
             for (int i = 0; i < n; i++)
             {
