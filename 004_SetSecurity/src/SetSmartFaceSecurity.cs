@@ -5,7 +5,7 @@ using Microsoft.Win32;
 
 namespace SetSecurity
 {
-    class SetSmartFaceSecurity
+    public class SetSmartFaceSecurity
     {
         public static void Main()
         {

@@ -120,5 +120,11 @@ namespace DorreTec
         [DllImport("FaceEngine.dll", CharSet = CharSet.Unicode)]
         public static extern bool CalculateEnrollFeature();
 
+        // 眼睛信心度是否通過
+        public static bool IsPassEyesConfidence(float confidence)
+        {
+            return confidence >= 0.5f;
+        }
+
     };
 }

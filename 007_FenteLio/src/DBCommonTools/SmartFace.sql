@@ -8,7 +8,8 @@ CREATE TABLE SmartFaceAccounts (
     UserName TEXT NOT NULL,
     Domain TEXT NOT NULL,
     ImageDirectoryName TEXT,
-    SecurityPasswordHash TEXT
+    SecurityPasswordHash TEXT,
+    Started INTEGER NOT NULL DEFAULT 1  -- the control center's Enable (1) / Disable (0)
 );
 
 -- The enrolled accounts in the order the service checks them (<<CHECK_SERVICE_GROUP_ORDER_LIST>>).

@@ -47,9 +47,9 @@ namespace FenteLio
 		{
 			if( disposing )
 			{
-				if(m_Components != null)
+				if(components != null)
 				{
-					m_Components.Dispose();
+					components.Dispose();
 				}
 			}
 			base.Dispose( disposing );
@@ -261,7 +261,7 @@ namespace FenteLio
             m_UserName.Text = ((TrainingWizard)Parent).m_UserName;
             m_PassWord.Text = "";
 
-            string domainname = identityName.Substring(0, d);
+            string domainname = d < 0 ? Dns.GetHostName() : identityName.Substring(0, d);
             ((TrainingWizard)Parent).m_Domain = domainname;
 
             string machinename = Dns.GetHostName();
@@ -360,6 +360,7 @@ namespace FenteLio
 					else
 					{
 						// The password box is cleared only after the user record exists.
+						((TrainingWizard)Parent).m_SecurityPasswordHash = new SHA1.HashFx().encryptString(m_PassWord.Text, 1);
 						m_PassWord.Text = "";
 						return "";
 					}

@@ -83,9 +83,9 @@ namespace FenteLio
 				m_CaptureTimer.Stop();
 				m_PreCaptureTimer.Stop();
 
-				if( m_Components != null )
+				if( components != null )
 				{
-					m_Components.Dispose();
+					components.Dispose();
 				}
 			}
 			base.Dispose( disposing );
@@ -382,24 +382,20 @@ namespace FenteLio
 		{
 			// Pin down the buffer ( streaming ) 
 			GCHandle pin_ptr = GCHandle.Alloc( str, GCHandleType.Pinned );
-			// The address is cast to int, which only holds a pointer in a 32-bit process.
-			int start_ptr = (int)pin_ptr.AddrOfPinnedObject();
+			IntPtr start_ptr = pin_ptr.AddrOfPinnedObject();
 
 			// Access Camera API to get image
 			SMFImage.Image.GetBuffer( (IntPtr)start_ptr );
 			
 			// obtain image from buffer
 			int widthbytes = width*3;
-			// The camera buffer is bottom-up, so the bitmap starts at the last row and uses a
-			// negative stride (-width*3) to walk upward. For 320x240 the start moves 239*960 =
-			// 229440 bytes in. The buffer must hold at least height*width*3 bytes.
-			start_ptr += ((height-1)*widthbytes);
+			// The camera buffer is bottom-up, so its rows are copied top-down into the bitmap,
+			// which is then flipped. The buffer must hold at least height*width*3 bytes.
 
 			// Transform image data from buffer back to bitmap object
 			Bitmap pBitmapObj = null;
-			// This Bitmap reads straight from the pinned array's memory and does not copy it, so
-			// it is only valid while the array stays pinned.
-			pBitmapObj = new Bitmap(width, height, -widthbytes, PixelFormat.Format24bppRgb, (IntPtr)start_ptr);
+			pBitmapObj = new Bitmap(width, height, widthbytes, PixelFormat.Format24bppRgb, start_ptr).Clone(new Rectangle(0, 0, width, height), PixelFormat.Format24bppRgb);
+			pBitmapObj.RotateFlip(RotateFlipType.RotateNoneFlipY);
 
 			// Release buffer
 			pin_ptr.Free(); // free the gc handle allocated over "str"
@@ -431,7 +427,7 @@ namespace FenteLio
 			// The array is pinned so the camera can write into it by address; every exit path
 			// below has to free this handle.
 			GCHandle pinPtr = GCHandle.Alloc ( bitmapData, GCHandleType.Pinned );
-			int startPtr = (int)pinPtr.AddrOfPinnedObject();
+			IntPtr startPtr = pinPtr.AddrOfPinnedObject();
 
 			// repeat image capturing function 
 			if ( m_PicCount < 5 )
@@ -729,7 +725,7 @@ namespace FenteLio
 			// data already started, get data
 			byte[] bitmapData = new byte[bitmapSize];
 			GCHandle pinPtr = GCHandle.Alloc ( bitmapData, GCHandleType.Pinned );
-			int startPtr = (int)pinPtr.AddrOfPinnedObject();
+			IntPtr startPtr = pinPtr.AddrOfPinnedObject();
 			if ( false == SMFImage.Image.GetBuffer ((IntPtr)startPtr) )
 			{
 				// data is not retrieved

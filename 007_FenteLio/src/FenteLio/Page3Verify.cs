@@ -69,9 +69,9 @@ namespace FenteLio
             {
                 m_CaptureTimer.Stop();
                 m_PreCaptureTimer.Stop();
-                if (m_Components != null)
+                if (components != null)
                 {
-                    m_Components.Dispose();
+                    components.Dispose();
                 }
             }
             base.Dispose(disposing);
@@ -381,10 +381,10 @@ namespace FenteLio
         public Bitmap GetBitmapObj(byte[] str, int width, int height)
         {
             GCHandle hObject;
-            int ptrBuffer;
+            IntPtr ptrBuffer;
 
             hObject = GCHandle.Alloc(str, GCHandleType.Pinned);
-            ptrBuffer = (int)hObject.AddrOfPinnedObject();
+            ptrBuffer = hObject.AddrOfPinnedObject();
 
             // This fills the caller's array again with the current frame, so the bitmap may show a
             // newer frame than the one passed to face detection.
@@ -393,19 +393,12 @@ namespace FenteLio
             int stride;
             stride = width * 3;
 
-            // The frame buffer is stored bottom-up, so the bitmap starts at the last row and walks
-            // upward with a negative stride. For 320x240 the stride is 960 bytes and the start
-            // offset is 239 * 960 = 229440.
-            ptrBuffer = ptrBuffer + (height - 1) * stride;
+            // The frame buffer is stored bottom-up: its rows are copied top-down into the bitmap,
+            // which is then flipped. For 320x240 the stride is 960 bytes.
+            Bitmap tempBitmap = new Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, ptrBuffer).Clone(new Rectangle(0, 0, width, height), System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            tempBitmap.RotateFlip(RotateFlipType.RotateNoneFlipY);
 
-
-            // This Bitmap wraps the caller's array without copying it, so it reads whatever the
-            // array holds when it is later drawn; the array must stay alive for as long as the
-            // bitmap is used.
-            Bitmap tempBitmap = new Bitmap(width, height, -stride, System.Drawing.Imaging.PixelFormat.Format24bppRgb, (IntPtr)ptrBuffer);
-
-            // The handle is freed only after the bitmap is built; from here on the array is no
-            // longer pinned while the bitmap still points into it.
+            // The bitmap holds its own copy, so the array can be unpinned.
             hObject.Free();
             return tempBitmap;
         }
@@ -425,9 +418,9 @@ namespace FenteLio
             }
             byte[] buffer = new byte[len];
             GCHandle hObject;
-            int ptrBuffer;
+            IntPtr ptrBuffer;
             hObject = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-            ptrBuffer = (int)hObject.AddrOfPinnedObject();
+            ptrBuffer = hObject.AddrOfPinnedObject();
              
             // Up to TOTAL_CAPTURE_FRAMES frames are counted whether or not a face is found in
             // them; the result of detection only goes into the history.
@@ -671,9 +664,9 @@ namespace FenteLio
             }
             byte[] buffer = new byte[len];
             GCHandle hObject;
-            int ptrBuffer;
+            IntPtr ptrBuffer;
             hObject = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-            ptrBuffer = (int)hObject.AddrOfPinnedObject();
+            ptrBuffer = hObject.AddrOfPinnedObject();
             if (!SMFImage.Image.GetBuffer((IntPtr)ptrBuffer))
             {
                 hObject.Free();
