@@ -379,7 +379,7 @@ namespace ZALNEZO
 
 			Image m_TempImage=null;
 
-			if (Module1.g_bMenuLocked == 1)
+			if (Module1.g_bMenuLocked == 1 || this.IsDisposed)		// nor after a click that closed the form
 			{
 				return;
 			}
@@ -502,6 +502,21 @@ namespace ZALNEZO
 		}
 		private void AccountManagementForm_Activated(object sender, System.EventArgs e)
 		{
+		}
+
+		private void btnCreateNewAccount_Click(object sender, System.EventArgs e)
+		{
+			// issue 9
+		}
+
+		private void btnUpdateAccount_Click(object sender, System.EventArgs e)
+		{
+			// issue 9
+		}
+
+		private void btnDeleteAccount_Click(object sender, System.EventArgs e)
+		{
+			// issue 9
 		}
 		#endregion
 

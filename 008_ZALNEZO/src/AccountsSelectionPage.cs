@@ -230,6 +230,19 @@ namespace ZALNEZO
 			this.btnTitlebarClose.Image = this.GetImageFromAssembly(this.btnTitlebarClose, "RightMenuItems", this.btnTitlebarClose.AccessibleName, this.btnTitlebarClose.Width, this.btnTitlebarClose.Height);
 			base.TopMost = true;
 			this.m_BackgroundForm.TopMost = true;
+			this.m_CheckTimer.Enabled = true;
+		}
+
+		/// <summary>
+		/// The choice is given up (Cancel) once the target window is gone.
+		/// </summary>
+		private void m_CheckTimer_Tick(object sender, EventArgs e)
+		{
+			if (Module1.IsWindow((IntPtr)this.m_TargetWnd) == 0)
+			{
+				this.m_CheckTimer.Enabled = false;
+				this.btnCancel_Click(sender, e);
+			}
 		}
 
 		private Image GetImageFromAssembly(object sender, string fileName, string itemName, int width, int height)

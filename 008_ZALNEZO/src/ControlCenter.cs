@@ -89,8 +89,53 @@ namespace ZALNEZO
             result = true;
             return result;
         }
+
+        /// <summary>
+        /// @brief: The function complete user logon the system, the twin of LogOff:
+        ///     the current user logs on with his account, if he has one.
+        /// @see: UpdateAllMenu
+        /// @return: bool.
+        /// </summary>
+        public unsafe bool LogOn()
+        {
+            bool result;
+
+            if (m_bLogon == false)
+            {
+                m_UserIdentity = Module1.GetCurrentUserIdentity();
+                if (m_UserIdentity != "")
+                {
+                    m_bLogon = true;
+                    m_UserName = Module1.CurrentUserName();
+                    UpdateAllMenu();
+
+                    // The tray follows the new state.
+                    Module1.PostMessageW(Module1.g_hTray, 6582u, 0u, 0);
+                }
+            }
+            result = true;
+            return result;
+        }
         #endregion
         #region Constructor/Destructors
+        /// <summary>
+        /// @brief: parentWnd gets 2259 when this form closes. With an empty userIdentity
+        ///     the form opens logged off.
+        /// </summary>
+        public unsafe ControlCenter(WindowHandle* parentWnd, string userIdentity)
+        {
+            InitializeComponent();
+            m_ParentWnd = parentWnd;
+            m_UserIdentity = userIdentity;
+            m_UserName = "";
+            if (m_UserIdentity != "")
+            {
+                m_bLogon = true;
+                m_UserName = Module1.CurrentUserName();
+            }
+            this.textUserInformation.Text = m_UserName;
+        }
+
         /// <summary>
         /// @brief: Clean up any resources being used.
         /// </summary>
@@ -491,6 +536,67 @@ namespace ZALNEZO
         }
 
         /// <summary>
+        /// @brief: The background window's visibility follows this form's.
+        /// </summary>
+        protected void ControlCenter_VisibleChanged(object sender, EventArgs e)
+        {
+            if (m_BackgroundForm != null)
+            {
+                if (this.Visible)
+                {
+                    m_BackgroundForm.Show();
+                }
+                else
+                {
+                    m_BackgroundForm.Hide();
+                }
+            }
+        }
+
+        /// <summary>
+        /// @brief: Redraws every menu item for the lock, the account and the cursor,
+        ///     as on hover, and the user name for the logon state.
+        /// </summary>
+        protected void UpdateAllMenu()
+        {
+            int y, x;
+            string itemName;
+            Image image = null;
+            PictureBox[] items = { btnClose, btnTitlebarClose, btnAccountManagement,
+                btnIMPasswordWizard, btnAdvancedSettings, btnAbout, btnHelp };
+
+            this.textUserInformation.Text = m_UserName;
+            x = Cursor.Position.X - this.Location.X;
+            y = Cursor.Position.Y - this.Location.Y;
+            foreach (PictureBox item in items)
+            {
+                // Locked, every item is disabled; without an account, the two that need one.
+                if (Module1.g_bMenuLocked != 0
+                    || (Module1.g_bCurrentUserExistAccount == 0
+                        && (item.AccessibleName == "IM_Password_Wizard"
+                            || item.AccessibleName == "Advanced_Settings")))
+                {
+                    itemName = item.AccessibleName + "_disable";
+                }
+                else if (item.Location.X <= x && item.Location.X + item.Width >= x &&
+                    item.Location.Y <= y && item.Location.Y + item.Height >= y)
+                {
+                    itemName = item.AccessibleName + "_on";
+                }
+                else
+                {
+                    itemName = item.AccessibleName;
+                }
+                image = item.Image;
+                item.Image = GetImageFromAssembly(item, "RightMenuItems", itemName, item.Width, item.Height);
+                ((IDisposable)image).Dispose();
+            }
+            this.radEnable.Enabled = (Module1.g_bCurrentUserExistAccount != 0);
+            this.radDisable.Enabled = (Module1.g_bCurrentUserExistAccount != 0);
+            GC.Collect();
+        }
+
+        /// <summary>
         /// @brief: Locks the menu items.
         /// @see: UpdateAllMenu.
         /// </summary>
@@ -768,7 +874,7 @@ namespace ZALNEZO
             }
             // It means that the mouse certainly is the left one,
             // and release immediately after clicked
-            else if (e.Button == MouseButtons.Left)
+            else if (e.Button == MouseButtons.Left && !this.IsDisposed)     // not after a click that closed the form
             {
                 // If the current user has no account, the disabled items do nothing.
                 if (Module1.g_bCurrentUserExistAccount == 0)
@@ -817,6 +923,42 @@ namespace ZALNEZO
                         ((PictureBox)sender).Width,
                         ((PictureBox)sender).Height);
                 }
+                ((IDisposable)image).Dispose();
+                GC.Collect();
+            }
+        }
+
+        /// <summary>
+        /// @brief: It shows the pressed image of the item, after bringing the form forward.
+        /// </summary>
+        protected void m_EventHandle_MouseDown(Object sender, MouseEventArgs e)
+        {
+            Image image = null;
+
+            m_Control_MouseDown(sender, e);
+            // If the menu is locked, it does nothing.
+            if (Module1.g_bMenuLocked != 0)
+            {
+
+            }
+            else
+            {
+                // If the current user has no account, the disabled items do nothing.
+                if (Module1.g_bCurrentUserExistAccount == 0)
+                {
+                    if (((PictureBox)sender).AccessibleName == "IM_Password_Wizard"
+                        || ((PictureBox)sender).AccessibleName == "Advanced_Settings")
+                    {
+                        return;
+                    }
+                }
+                image = ((PictureBox)sender).Image;
+                ((PictureBox)sender).Image = GetImageFromAssembly(
+                    sender,
+                    "RightMenuItems",
+                    ((PictureBox)sender).AccessibleName + "_down",
+                    ((PictureBox)sender).Width,
+                    ((PictureBox)sender).Height);
                 ((IDisposable)image).Dispose();
                 GC.Collect();
             }
@@ -898,6 +1040,80 @@ namespace ZALNEZO
         protected void ControlCenter_Activated(object sender, EventArgs e)  
         {
             
+        }
+
+        /// <summary>
+        /// @brief: Shows the about form.
+        /// </summary>
+        protected void btnAbout_Click(object sender, EventArgs e)
+        {
+            // If the menu button is locked, it does nothing.
+            if (Module1.g_bMenuLocked != 0)
+            {
+
+            }
+            else
+            {
+                new AboutForm().ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// @brief: The product's help is not part of this suite.
+        /// </summary>
+        protected void btnHelp_Click(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// @brief: Starts the password wizard; the menu stays locked until it exits.
+        /// </summary>
+        protected void btnIMPasswordWizard_Click(object sender, EventArgs e)
+        {
+            System.Diagnostics.Process wizard = null;
+
+            // If the menu button is locked or the current user has no account, it does nothing.
+            if (Module1.g_bMenuLocked != 0 || Module1.g_bCurrentUserExistAccount == 0)
+            {
+
+            }
+            else if ((wizard = Module1.StartPasswordWizard()) != null)
+            {
+                this.LockAllMenuItems();
+                wizard.EnableRaisingEvents = true;
+                wizard.Exited += delegate { this.BeginInvoke((MethodInvoker)this.UnLockAllMenuItems); };
+            }
+        }
+
+        /// <summary>
+        /// @brief: Enables the current user's face logon.
+        /// </summary>
+        protected void radEnable_Click(object sender, EventArgs e)
+        {
+            this.SetEnable(true);
+        }
+
+        /// <summary>
+        /// @brief: Disables the current user's face logon.
+        /// </summary>
+        protected void radDisable_Click(object sender, EventArgs e)
+        {
+            this.SetEnable(false);
+        }
+
+        /// <summary>
+        /// @brief: Stores the enabled state unless the menu is locked;
+        ///     the radio buttons show the state m_bEnable keeps.
+        /// </summary>
+        private void SetEnable(bool bEnable)
+        {
+            if (Module1.g_bMenuLocked == 0 && bEnable != m_bEnable
+                && Module1.SetCurrentUserStarted(bEnable ? 1 : 0))
+            {
+                m_bEnable = bEnable;
+            }
+            this.radEnable.Checked = m_bEnable;
+            this.radDisable.Checked = !m_bEnable;
         }
 
         protected void radEnable_CheckedChanged(object sender, EventArgs e)  

@@ -272,5 +272,15 @@ namespace ZALNEZO
 			btnBack.Image = bmp3;
 		}
 
+
+		private void btnUpdateAccount_Click(object sender, System.EventArgs e)
+		{
+			// issue 9
+		}
+
+		private void btnExistingAccount_Click(object sender, System.EventArgs e)
+		{
+			// issue 9
+		}
 	}
 }

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using SMFTrain;
+using FenteLio;
 using SMFTray;
 using DataTable=System.Data.DataTable;
 
@@ -402,6 +402,26 @@ namespace ZALNEZO
       graph_storeCard = Graphics.FromImage(bmp_storeCard);                      //Creating graphics from bmp picture box.
       graph_storeCard.DrawImage((System.Drawing.Image)rm.GetObject("btnBack"),0,0,btnBack.Width,btnBack.Height);
       btnBack.Image = (Image)bmp_storeCard;
+    }
+
+    private void btnPW_Click(object sender, System.EventArgs e)
+    {
+      // issue 9
+    }
+
+    private void btnPM_Click(object sender, System.EventArgs e)
+    {
+      // issue 9
+    }
+
+    private void btnOption_Click(object sender, System.EventArgs e)
+    {
+      // issue 9
+    }
+
+    private void btnEventManagement_Click(object sender, System.EventArgs e)
+    {
+      // issue 9
     }
   }
 }

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using SMFTrain;
+using FenteLio;
 using SMFTray;
 using DataTable=System.Data.DataTable;
 
@@ -353,6 +353,21 @@ namespace ZALNEZO
       graph_storeCard = Graphics.FromImage(bmp_storeCard);                      //Creating graphics from bmp picture box.
       graph_storeCard.DrawImage((System.Drawing.Image)rm.GetObject("btnBack"),0,0,btnBack.Width,btnBack.Height);
       btnBack.Image = (Image)bmp_storeCard;
+    }
+
+    private void btnCreateAccount_Click(object sender, System.EventArgs e)
+    {
+      // issue 9
+    }
+
+    private void btnUpdateAccount_Click(object sender, System.EventArgs e)
+    {
+      // issue 9
+    }
+
+    private void btnDeleteAccount_Click(object sender, System.EventArgs e)
+    {
+      // issue 9
     }
   }
 }

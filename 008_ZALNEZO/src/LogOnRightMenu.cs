@@ -151,6 +151,11 @@ namespace ZALNEZO
 			this.Parent.Controls.SetChildIndex(m_AdvanceFeatureMenu, 0);
 		}
 
+		private void btnPasswordWizard_Click(object sender, System.EventArgs e)
+		{
+			Module1.StartPasswordWizard();
+		}
+
 		/// <summary>
 		/// Swaps in the highlighted picture on hover. The resource image is stretched to the
 		/// label's current size, for example 281x26, so the picture always fills the label even if

@@ -48,6 +48,15 @@ namespace ZALNEZO
 			}
 		}
 
+		/// <summary>
+		/// hTargetWnd is the window whose password field was detected.
+		/// </summary>
+		public unsafe PromptToOpenPasswordWizardDialog(WindowHandle* hTargetWnd)
+		{
+			this.InitializeComponent();
+			this.m_hTargetWnd = hTargetWnd;
+		}
+
 		private void InitializeComponent()
 		{
 			ComponentResourceManager resources = new ComponentResourceManager(typeof(PromptToOpenPasswordWizardDialog));

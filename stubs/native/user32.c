@@ -75,3 +75,29 @@ uint32_t GetWindowThreadProcessId(uint32_t hWnd, uint32_t *lpdwProcessId)
     if (lpdwProcessId) *lpdwProcessId = pid;
     return pid;
 }
+
+/* Messages for the control center. Its own windows get theirs through WinForms, never here; to any
+   other window a message is not delivered (0), as to one that is gone. */
+int PostMessageW(uintptr_t hWnd, uint32_t msg, uintptr_t wParam, intptr_t lParam) { return 0; }
+
+intptr_t SendMessageW(uintptr_t hWnd, uint32_t msg, uintptr_t wParam, intptr_t lParam) { return 0; }
+
+/* Focus is the window manager's: accepted for any window. */
+int SetForegroundWindow(uintptr_t hWnd) { return hWnd != 0; }
+
+/* Whether the X server knows the window (it answers GetWindowAttributes). */
+int IsWindow(uint32_t hWnd)
+{
+    int exists = 0;
+    void *c = xcb_open();
+    if (c) {
+        uint32_t req[2] = {0, hWnd};
+        struct iovec vec[3] = {{0}, {0}, {req, sizeof req}};
+        xcb_protocol_request_t r = {1, NULL, 3, 0};
+        void *reply = hWnd ? xcb.wait_for_reply(c, xcb.send_request(c, 1, vec + 2, &r), NULL) : NULL;
+        exists = reply != NULL;
+        free(reply);
+        xcb.disconnect(c);
+    }
+    return exists;
+}

@@ -21,6 +21,25 @@ namespace CLRTransparent
 
         private IntPtr      m_hForegroundForm;
 
+        /// <summary>
+        /// The skin window behind the form foreground, showing itemName of the resource set
+        /// "ZALNEZO." + fileName; closing it closes the form.
+        /// </summary>
+        public PerPixelAlpha(IntPtr foreground, string fileName, string itemName)
+        {
+            System.Resources.ResourceManager   resources = null;
+
+            InitializeComponent();
+            m_hForegroundForm = foreground;
+
+            resources = new System.Resources.ResourceManager("ZALNEZO." + fileName, GetType().Assembly);
+            m_Bitmap = (Bitmap)resources.GetObject(itemName);
+            m_ImageWidth = m_Bitmap.Width;
+            m_ImageHeight = m_Bitmap.Height;
+            SetBitmap(GetDPITransformImage(m_Bitmap));
+            Show();
+        }
+
         void InitializeComponent()
         {
             this.SuspendLayout();
@@ -60,6 +79,7 @@ namespace CLRTransparent
 
                 _CreateParams = new CreateParams();
                 _CreateParams.ExStyle |= 0x00080000;    // WS_EX_LAYERED               
+                _CreateParams.Caption = Text;           // Mono titles every window it creates
 
                 return _CreateParams;
             }
@@ -100,6 +120,31 @@ namespace CLRTransparent
         public void SetBitmap(Bitmap bitmap)
         {
             SetBitmap(bitmap, 255);
+        }
+
+        /// <summary>
+        /// Layered windows are the host's: here the bitmap is the window's plain background, at
+        /// its size, and opacity the window's.
+        /// </summary>
+        public void SetBitmap(Bitmap bitmap, byte opacity)
+        {
+            ClientSize = bitmap.Size;
+            BackgroundImage = bitmap;
+            Opacity = opacity / 255d;
+        }
+
+        /// <summary>
+        /// The form stays in front of its skin, as an owned window does on Windows.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            Control   foreground = Control.FromHandle(m_hForegroundForm);
+
+            base.OnVisibleChanged(e);
+            if (Visible && foreground != null)
+            {
+                BeginInvoke((MethodInvoker)foreground.BringToFront);     // once this window is up
+            }
         }
 
         /// <summary>
