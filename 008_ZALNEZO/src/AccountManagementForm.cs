@@ -504,19 +504,41 @@ namespace ZALNEZO
 		{
 		}
 
+		/// <summary>
+		/// The enrolment wizard runs for the current user with the menu locked; the menu is then
+		/// drawn again for his account.
+		/// </summary>
 		private void btnCreateNewAccount_Click(object sender, System.EventArgs e)
 		{
-			// issue 9
+			// Nothing while locked, nor for a standard user who already has an account.
+			if (Module1.g_bMenuLocked == 1 || m_IsStdCreate == false)
+			{
+				return;
+			}
+			LockAllMenuItems();
+			Module1.RunTrainingWizard();
+			UnLockAllMenuItems();
 		}
 
 		private void btnUpdateAccount_Click(object sender, System.EventArgs e)
 		{
-			// issue 9
+			if (Module1.g_bMenuLocked == 1 || Module1.g_bCurrentUserExistAccount == 0)
+			{
+				return;
+			}
+			LockAllMenuItems();
+			Module1.RunTrainingWizard();
+			UnLockAllMenuItems();
 		}
 
 		private void btnDeleteAccount_Click(object sender, System.EventArgs e)
 		{
-			// issue 9
+			if (Module1.g_bMenuLocked == 1 || Module1.g_bCurrentUserExistAccount == 0)
+			{
+				return;
+			}
+			Module1.DeleteCurrentUserAccount();
+			UpdateAllMenu();
 		}
 		#endregion
 

@@ -555,7 +555,7 @@ namespace ZALNEZO
 
         /// <summary>
         /// @brief: Redraws every menu item for the lock, the account and the cursor,
-        ///     as on hover, and the user name for the logon state.
+        ///     as on hover, the user name for the logon state and the enabled state.
         /// </summary>
         protected void UpdateAllMenu()
         {
@@ -593,6 +593,10 @@ namespace ZALNEZO
             }
             this.radEnable.Enabled = (Module1.g_bCurrentUserExistAccount != 0);
             this.radDisable.Enabled = (Module1.g_bCurrentUserExistAccount != 0);
+            // The stored state, as on Load: Disable without an account.
+            m_bEnable = (Module1.IsCurrentUserStarted() != 0);
+            this.radEnable.Checked = m_bEnable;
+            this.radDisable.Checked = !m_bEnable;
             GC.Collect();
         }
 

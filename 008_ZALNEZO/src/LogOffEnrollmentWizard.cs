@@ -275,12 +275,12 @@ namespace ZALNEZO
 
 		private void btnUpdateAccount_Click(object sender, System.EventArgs e)
 		{
-			// issue 9
+			Module1.RunTrainingWizard();
 		}
 
 		private void btnExistingAccount_Click(object sender, System.EventArgs e)
 		{
-			// issue 9
+			Module1.RunTrainingWizard();
 		}
 	}
 }

@@ -406,22 +406,37 @@ namespace ZALNEZO
 
     private void btnPW_Click(object sender, System.EventArgs e)
     {
-      // issue 9
+      Module1.StartPasswordWizard();
     }
 
+    /// <summary>
+    /// The code names no program or form for this entry: it does nothing here.
+    /// </summary>
     private void btnPM_Click(object sender, System.EventArgs e)
     {
-      // issue 9
     }
 
+    /// <summary>
+    /// The SafetyGuard option and schedule pages, one under the other in a plain window.
+    /// </summary>
     private void btnOption_Click(object sender, System.EventArgs e)
     {
-      // issue 9
+      Form options = new Form();
+      Control option = new SafetyGuard.OptionPage();
+      Control schedule = new SafetyGuard.SchedulePage();
+
+      schedule.Top = option.Bottom;
+      options.Text = "Options";
+      options.AutoScroll = true;
+      options.Controls.Add(option);
+      options.Controls.Add(schedule);
+      options.ClientSize = new Size(option.Width + SystemInformation.VerticalScrollBarWidth, option.Height);
+      options.Show();
     }
 
     private void btnEventManagement_Click(object sender, System.EventArgs e)
     {
-      // issue 9
+      new SmartFaceLog.EventLogForm().Show();
     }
   }
 }

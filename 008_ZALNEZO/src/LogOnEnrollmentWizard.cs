@@ -357,17 +357,17 @@ namespace ZALNEZO
 
     private void btnCreateAccount_Click(object sender, System.EventArgs e)
     {
-      // issue 9
+      Module1.RunTrainingWizard();
     }
 
     private void btnUpdateAccount_Click(object sender, System.EventArgs e)
     {
-      // issue 9
+      Module1.RunTrainingWizard();
     }
 
     private void btnDeleteAccount_Click(object sender, System.EventArgs e)
     {
-      // issue 9
+      Module1.DeleteCurrentUserAccount();
     }
   }
 }

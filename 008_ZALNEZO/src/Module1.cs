@@ -151,4 +151,50 @@ public static unsafe class Module1
     {
         return DBCommonTools.DBCommon.ExecuteSQL("UPDATE SmartFaceAccounts SET Started = ? WHERE UserName = ?", started.ToString(), CurrentUserName());
     }
+
+    /// <summary>
+    /// Runs the enrolment wizard for the current user, modally; the menus then follow his account.
+    /// </summary>
+    public static void RunTrainingWizard()
+    {
+        using (FenteLio.TrainingWizard wizard = new FenteLio.TrainingWizard())
+            wizard.ShowDialog();
+        FollowCurrentUserAccount();
+    }
+
+    /// <summary>
+    /// Deletes the current user's account and his enrolled feature, and renews the service's order
+    /// list; the menus then follow.
+    /// </summary>
+    public static void DeleteCurrentUserAccount()
+    {
+        string identity = GetCurrentUserIdentity();
+
+        if (identity != ""
+            && DBCommonTools.DBCommon.ExecuteSQL("DELETE FROM SmartFaceAccounts WHERE UserIdentity = ?", identity)
+            && DBCommonTools.DBCommon.ExecuteCommand("<<CHECK_SERVICE_GROUP_ORDER_LIST>>"))
+        {
+            DorreTec.FaceEngine.SetUserIdentity(identity);
+            DorreTec.FaceEngine.RemoveCurrentFeature();
+            DorreTec.FaceEngine.SaveCurrentFeatureToDB();
+        }
+        FollowCurrentUserAccount();
+    }
+
+    /// <summary>
+    /// g_bCurrentUserExistAccount is read again; an open control center logs on or off with it,
+    /// else the tray's right menu follows it (6582).
+    /// </summary>
+    static void FollowCurrentUserAccount()
+    {
+        string identity = GetCurrentUserIdentity();
+        ZALNEZO.ControlCenter center = (ZALNEZO.ControlCenter)Control.FromHandle((IntPtr)g_hControlCenter);
+
+        if (center == null)
+            PostMessageW(g_hTray, 6582u, 0u, 0);
+        else if (identity == "")
+            center.LogOff();
+        else
+            center.LogOn();
+    }
 }

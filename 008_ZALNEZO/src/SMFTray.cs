@@ -93,10 +93,11 @@ namespace SMFTray
 
         protected override void WndProc(ref Message m)
         {
-            // The control center logged on or off: the right menu follows it.
-            if (m.Msg == 6582 && m_ControlCenter != null)
+            // The control center logged on or off, or without one the account changed: the right
+            // menu follows it.
+            if (m.Msg == 6582)
             {
-                m_UserIdentity = m_ControlCenter.UserIdentity();
+                m_UserIdentity = m_ControlCenter != null ? m_ControlCenter.UserIdentity() : Module1.GetCurrentUserIdentity();
                 ShowRightMenu();
             }
             // The control center closed.

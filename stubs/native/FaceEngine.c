@@ -5,8 +5,10 @@
    feature is a grey thumbnail of the face. Frames detected with bTryToFind are enrolment
    samples, which CalculateEnrollFeature averages into the current feature. Features are kept
    as files <user identity>.feature in the folder named by SMF_FEATURE_DIR
-   (default ~/.smartface/FaceFeature). */
+   (default ~/.smartface/FaceFeature); saving when there is no current feature removes the
+   user's file. */
 #include <stdio.h>
+#include <unistd.h>
 #include "common.h"
 
 #define TS 16           /* thumbnail side */
@@ -155,8 +157,9 @@ int RemoveCurrentFeature(void)
 int SaveCurrentFeatureToDB(void)
 {
     char path[1024];
-    if (!have_current || !identity[0]) return 0;
+    if (!identity[0]) return 0;
     feature_path(path, sizeof path);
+    if (!have_current) return unlink(path) == 0;
     make_parent_dirs(path);
     FILE *f = fopen(path, "wb");
     if (!f) return 0;

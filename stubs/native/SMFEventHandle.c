@@ -2,7 +2,8 @@
    SaveEventLogToDatabase adds a row to table EventLog of the SmartFace database, the SQLite file
    SmartFace.db in the install folder (HKLM\SOFTWARE\EntranceGuard\AppDirectory, read from Mono's
    registry files as Mono does, MONO_REGISTRY_PATH included), and saves the event's picture as
-   ErrorImage/<user>/<time>.bmp there. SaveImageToDirFile writes a picture to the named file.
+   <AppDirectory>\ErrorImage\<user>\<time>.bmp, spelt as the suite spells it. SaveImageToDirFile
+   writes a picture to the named file.
    Pictures are 24-bit BGR, bottom-up, as the camera gives them. */
 #include <pwd.h>
 #include <stdio.h>
@@ -73,7 +74,7 @@ int SaveEventLogToDatabase(int eventStatusNum, const uint16_t *verificationStatu
     strftime(when, sizeof when, "%Y-%m-%d %H:%M:%S", localtime(&tv.tv_sec));
     strftime(stamp, sizeof stamp, "%Y%m%d%H%M%S", localtime(&tv.tv_sec));
     if (img && width > 0 && height > 0) {
-        snprintf(image, sizeof image, "%s/ErrorImage/%s/%s%03d.bmp", dir, user, stamp, (int)(tv.tv_usec / 1000));
+        snprintf(image, sizeof image, "%s\\ErrorImage\\%s\\%s%03d.bmp", dir, user, stamp, (int)(tv.tv_usec / 1000));
         if (!write_bmp(image, img, width, height)) return 0;
         if (bSetSecurity) chmod(image, 0600);   /* only the owner may read it */
     }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
@@ -34,9 +35,9 @@ namespace ControlCenter.Tests
             return o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
-        static void Call(object o, string handler)
+        static void Call(object o, string handler, object sender = null)
         {
-            o.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { null, EventArgs.Empty });
+            o.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { sender, EventArgs.Empty });
         }
 
         // Closes the control center with its Close button; the tray hears of it (2259).
@@ -104,6 +105,71 @@ namespace ControlCenter.Tests
                     }
             };
             timer.Start();
+        }
+
+        AccountManagementForm OpenAccountManagement()
+        {
+            Call(center, "btnAccountManagement_Click");
+            return (AccountManagementForm)Get(center, "m_AccountManagementForm");
+        }
+
+        [Fact]
+        public void DeletingTheAccountRemovesItAndDisablesUpdateAndDelete()
+        {
+            AccountManagementForm form = OpenAccountManagement();
+            PictureBox update = (PictureBox)Get(form, "btnUpdateAccount");
+            object image = update.Image;
+            string feature = Path.Combine(Path.GetTempPath(), "cc-features", Module1.GetCurrentUserIdentity() + ".feature");
+            Environment.SetEnvironmentVariable("SMF_FEATURE_DIR", Path.GetDirectoryName(feature));
+            Directory.CreateDirectory(Path.GetDirectoryName(feature));
+            File.WriteAllText(feature, "enrolled");
+
+            Call(form, "btnDeleteAccount_Click");
+            Application.DoEvents();
+            Assert.Equal("", Module1.GetCurrentUserIdentity());
+            Assert.False(File.Exists(feature));
+            Assert.IsType<LogOffRightMenu>(tray.Controls[0]);
+            Assert.False(((RadioButton)Get(center, "radEnable")).Enabled);
+
+            // Drawn again, disabled: the item keeps that image under the mouse.
+            Assert.NotSame(image, update.Image);
+            image = update.Image;
+            Call(form, "m_EventHandle_MouseEnter", update);
+            Assert.Same(image, update.Image);
+            Call(form, "btnClose_Click");
+            CloseCenter();
+        }
+
+        [Fact]
+        public void CreateRunsTheEnrolmentWizardForTheCurrentUser()
+        {
+            string userName = null;
+            Timer timer = new Timer();
+
+            DBCommonTools.DBCommon.ExecuteSQL("DELETE FROM SmartFaceAccounts WHERE UserName = ?", Module1.CurrentUserName());
+            Module1.GetCurrentUserIdentity();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms)
+                    if (form is FenteLio.TrainingWizard)
+                    {
+                        timer.Dispose();
+                        foreach (Control page in form.Controls)
+                            if (page is FenteLio.Page1Logon)
+                                userName = ((TextBox)Get(page, "m_UserName")).Text;
+                        form.Close();
+                        return;
+                    }
+            };
+            timer.Start();
+            AccountManagementForm management = OpenAccountManagement();
+            Call(management, "btnCreateNewAccount_Click");
+
+            Assert.Equal(Environment.UserName, userName);
+            Assert.Equal(0, Module1.g_bMenuLocked);
+            Call(management, "btnClose_Click");
+            CloseCenter();
         }
 
         [Fact]

@@ -51,11 +51,13 @@ namespace Core.Tests
         public void SetSecurityPreparesErrorImageAndGoesOnPastRefusals()
         {
             string dir = NewInstallFolder();
+            EventLogFile.LogFile.WriteLog(EventLogFile.SOFTWARE_PART.TRAY, "tray started");
 
             string output = Run("SetSecurity.exe", dir);
 
             Assert.True(Directory.Exists(dir + "\\ErrorImage\\UnknownDir"));
             Assert.Contains("Cannot find filename: " + dir + "\\SMFService.exe", output);
+            Assert.DoesNotContain("Cannot find filename: " + dir + "\\SMF_EventLog_SYSTEM_TRAY.TXT", output);
             Assert.Equal("All Security Had Setting Done.", output.Trim().Split('\n')[output.Trim().Split('\n').Length - 1].Trim());
         }
 
@@ -67,10 +69,10 @@ namespace Core.Tests
             EventLogFile.LogFile.WriteLog(EventLogFile.SOFTWARE_PART.TRAY, "first");
             EventLogFile.LogFile.WriteLog(EventLogFile.SOFTWARE_PART.TRAY, "second");
 
-            string[] lines = File.ReadAllLines(Path.Combine(dir, "SMF_EventLog_SYSTEM_TRAY.TXT"));
+            string[] lines = File.ReadAllLines(dir + "\\SMF_EventLog_SYSTEM_TRAY.TXT");
             Assert.Equal(2, lines.Length);
             Assert.Matches(@"^\d{4}/\d\d/\d\d \d\d:\d\d:\d\d second$", lines[1]);
-            Assert.False(File.Exists(Path.Combine(dir, "SMF_EventLog_SERVICE.TXT")));
+            Assert.False(File.Exists(dir + "\\SMF_EventLog_SERVICE.TXT"));
         }
     }
 

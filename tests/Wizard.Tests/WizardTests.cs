@@ -107,6 +107,28 @@ public class WizardTests : IClassFixture<ServiceFixture>, IDisposable
     }
 
     [Fact]
+    public void AnAccountWithoutPasswordGetsTheNewOneBeforeLogon()
+    {
+        Environment.SetEnvironmentVariable("SMF_ACCOUNTS", Environment.UserName + ":");
+        closer.Tick += (s, e) =>
+        {
+            foreach (PwdModification dialog in Application.OpenForms.OfType<PwdModification>().ToList())
+            {
+                foreach (TextBox box in dialog.Controls.OfType<TextBox>())
+                    box.Text = "fresh";
+                ((Button)dialog.AcceptButton).PerformClick();
+            }
+        };
+        using (TrainingWizard wizard = new TrainingWizard())
+        {
+            wizard.Show();
+            WaitFor(() => wizard.m_btnNext.Enabled);
+            wizard.OnNextButtonClick(null, EventArgs.Empty);
+            Assert.True(Page<Page2Train>(wizard).Visible);
+        }
+    }
+
+    [Fact]
     public void CaptureEnrolsAndVerificationPassesOnlyForTheSameFace()
     {
         using (TrainingWizard wizard = LogOn(Password))

@@ -13,7 +13,7 @@ namespace EventLogFile{
 		public static void WriteLog(SOFTWARE_PART part, string msg){
 			try
 			{
-				System.IO.File.AppendAllText(System.IO.Path.Combine(AppDirectory.Get(), m_FileNames[(int)part]),
+				System.IO.File.AppendAllText(AppDirectory.Get() + "\\" + m_FileNames[(int)part],
 					System.DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + " " + msg + System.Environment.NewLine);
 			}
 			catch (System.Exception)

@@ -1,19 +1,23 @@
 using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace FenteLio
 {
 	/// <summary>
 	/// Asks for a new password when the account has none (LogonUser error 1327). PasswordChanged
-	/// is true once the same non-empty password is typed twice and OK is pressed; UserPassword
-	/// then holds it.
+	/// is true once the same non-empty password is typed twice, OK is pressed and the account's
+	/// password is changed to it; UserPassword then holds it.
 	/// </summary>
 	public class PwdModification : Form
 	{
 		private TextBox m_NewPassword = new TextBox();
 		private TextBox m_ConfirmPassword = new TextBox();
 		private bool m_PasswordChanged;
+
+		[DllImport("netapi32.dll", CharSet = CharSet.Unicode)]
+		static extern int NetUserChangePassword(string domainName, string userName, string oldPassword, string newPassword);
 
 		public PwdModification()
 		{
@@ -55,6 +59,11 @@ namespace FenteLio
 			if (m_NewPassword.Text.Length == 0 || m_NewPassword.Text != m_ConfirmPassword.Text)
 			{
 				MessageBox.Show("The two passwords must be the same and not empty.");
+				return;
+			}
+			if (NetUserChangePassword(null, Environment.UserName, "", m_NewPassword.Text) != 0)
+			{
+				MessageBox.Show("The password could not be changed.");
 				return;
 			}
 			m_PasswordChanged = true;
