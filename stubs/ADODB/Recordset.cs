@@ -80,27 +80,18 @@ namespace ADODB
 
         internal object Value(int column)
         {
-            if (EOF || BOF)
+            if (EOF)
                 throw new InvalidOperationException("Either BOF or EOF is True, or the current record has been deleted.");
             return rows[position][column];
         }
 
         public bool EOF { get { return position >= rows.Count; } }
 
-        public bool BOF { get { return position < 0 || rows.Count == 0; } }
-
-        public int RecordCount { get { return rows.Count; } }
-
         public void MoveNext()
         {
             if (EOF)
                 throw new InvalidOperationException("Either BOF or EOF is True, or the current record has been deleted.");
             position++;
-        }
-
-        public void MoveFirst()
-        {
-            position = 0;
         }
 
         public void Close()
@@ -125,8 +116,6 @@ namespace ADODB
             this.names = names;
         }
 
-        public int Count { get { return names.Count; } }
-
         public Field this[object Index]
         {
             get
@@ -134,7 +123,7 @@ namespace ADODB
                 int column = Index is string ? names.FindIndex(n => string.Equals(n, (string)Index, StringComparison.OrdinalIgnoreCase)) : Convert.ToInt32(Index);
                 if (column < 0 || column >= names.Count)
                     throw new IndexOutOfRangeException("Item cannot be found in the collection corresponding to the requested name or ordinal.");
-                return new Field(recordset, column, names[column]);
+                return new Field(recordset, column);
             }
         }
     }
@@ -144,14 +133,11 @@ namespace ADODB
         Recordset recordset;
         int column;
 
-        internal Field(Recordset recordset, int column, string name)
+        internal Field(Recordset recordset, int column)
         {
             this.recordset = recordset;
             this.column = column;
-            Name = name;
         }
-
-        public string Name { get; private set; }
 
         public object Value { get { return recordset.Value(column); } }
     }
