@@ -21,7 +21,6 @@ namespace FenteLio
 
 		public TrainingWizard()
 		{
-			Text = "SmartFace Training Wizard";
 			Controls.Add(new Page1Logon());
 			Controls.Add(new Page2Train());
 			Controls.Add(new Page3Verify());
