@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Microsoft.Win32;
 
 namespace SafetyGuard
 {
@@ -12,14 +11,7 @@ namespace SafetyGuard
     {
         public static string SaveFolder
         {
-            get
-            {
-                RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\EntranceGuard", false);
-                string appDirectory = (string)key.GetValue("AppDirectory");
-                key.Close();
-
-                return Path.Combine(appDirectory, "Media");
-            }
+            get { return Path.Combine(Util.AppDirectory.Get(), "Media"); }
         }
     }
 
