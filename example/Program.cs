@@ -1,4 +1,4 @@
-// Example of the library calls that nothing in the suite calls: SHA1.HashFx,
+// Example of the library calls that nothing in the suite calls:
 // WTS.TerminalService.GetActiveSessionId, EventHandle.SMFEventLog and
 // Win32API.Win32.GetWindowProcessID. It prints what each returns for the input on its command line.
 using System;
@@ -13,20 +13,16 @@ namespace Example
 	{
 		static int Main(string[] args)
 		{
-			if (args.Length < 5)
+			if (args.Length < 4)
 			{
-				Console.WriteLine("Usage: Example.exe <text> <picture> <eventStatus> <verificationStatus> <outFile.bmp> [hwnd]");
+				Console.WriteLine("Usage: Example.exe <picture> <eventStatus> <verificationStatus> <outFile.bmp> [hwnd]");
 				return 1;
 			}
-			SHA1.HashFx hash = new SHA1.HashFx();
-			Console.WriteLine("HashFx.encryptString(\"{0}\") = {1}", args[0], hash.encryptString(args[0]));
-			Console.WriteLine("HashFx.encryptString(\"{0}\", 1) = {1}", args[0], hash.encryptString(args[0], 1));
-
 			Console.WriteLine("TerminalService.GetActiveSessionId() = {0}", WTS.TerminalService.GetActiveSessionId());
 
 			// The picture as the camera gives frames: 320x240, 24-bit BGR, bottom-up.
 			byte[] image = new byte[320 * 240 * 3];
-			using (Bitmap source = new Bitmap(args[1]))
+			using (Bitmap source = new Bitmap(args[0]))
 			using (Bitmap frame = new Bitmap(320, 240, PixelFormat.Format24bppRgb))
 			{
 				using (Graphics g = Graphics.FromImage(frame))
@@ -36,18 +32,18 @@ namespace Example
 					Marshal.Copy(data.Scan0 + y * data.Stride, image, (239 - y) * 960, 960);
 				frame.UnlockBits(data);
 			}
-			int status = int.Parse(args[2]);
+			int status = int.Parse(args[1]);
 			Console.WriteLine("SMFEventLog.SaveEventLogToDatabase({0}, \"{1}\", picture, 320, 240, true) = {2}",
-				status, args[3], EventHandle.SMFEventLog.SaveEventLogToDatabase(status, args[3], image, 320, 240, true));
+				status, args[2], EventHandle.SMFEventLog.SaveEventLogToDatabase(status, args[2], image, 320, 240, true));
 			Console.WriteLine("SMFEventLog.SaveImageToDirFile(\"{0}\", picture, 320, 240, \"{1}\") = {2}",
-				args[4], Environment.UserName, EventHandle.SMFEventLog.SaveImageToDirFile(args[4], image, 320, 240, Environment.UserName));
+				args[3], Environment.UserName, EventHandle.SMFEventLog.SaveImageToDirFile(args[3], image, 320, 240, Environment.UserName));
 
 			// Without a window handle the example asks about a window of its own.
 			Form form = null;
 			int hwnd;
-			if (args.Length > 5)
+			if (args.Length > 4)
 			{
-				hwnd = Convert.ToInt32(args[5], args[5].StartsWith("0x") ? 16 : 10);
+				hwnd = Convert.ToInt32(args[4], args[4].StartsWith("0x") ? 16 : 10);
 			}
 			else
 			{

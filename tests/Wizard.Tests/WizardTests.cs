@@ -110,10 +110,15 @@ public class WizardTests : IClassFixture<ServiceFixture>, IDisposable
     public void AnAccountWithoutPasswordGetsTheNewOneBeforeLogon()
     {
         Environment.SetEnvironmentVariable("SMF_ACCOUNTS", Environment.UserName + ":");
+        // The dialog is read for three seconds, as a user would, so the camera check ticks while it is open.
+        Stopwatch reading = null;
         closer.Tick += (s, e) =>
         {
             foreach (PwdModification dialog in Application.OpenForms.OfType<PwdModification>().ToList())
             {
+                reading = reading ?? Stopwatch.StartNew();
+                if (reading.Elapsed.TotalSeconds < 3)
+                    continue;
                 foreach (TextBox box in dialog.Controls.OfType<TextBox>())
                     box.Text = "fresh";
                 ((Button)dialog.AcceptButton).PerformClick();

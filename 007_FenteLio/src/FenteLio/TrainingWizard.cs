@@ -29,12 +29,13 @@ namespace FenteLio
 		}
 
 		/// <summary>
-		/// Next waits for the camera set-up: Page1Logon's timer enables it.
+		/// Next waits for the camera set-up: Page1Logon's timer enables it, unless the camera gave its
+		/// first frame while the first page's new-password dialog was open.
 		/// </summary>
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
-			m_btnNext.Enabled = false;
+			m_btnNext.Enabled = MyInitialThread.m_Initial;
 		}
 
 		[STAThread]
