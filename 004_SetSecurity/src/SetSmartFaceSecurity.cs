@@ -17,11 +17,12 @@ namespace SetSecurity
                 try
                 {
                     RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\EntranceGuard");
-                    AppDirectory = (String)registryKey.GetValue("AppDirectory");
+                    AppDirectory = registryKey.GetValue("AppDirectory").ToString();
                 }
                 catch (Exception e)
                 {
                     Console.WriteLine(e.Message);
+                    return;
                 }
 
                 // Set Users ReadExecute
@@ -172,6 +173,8 @@ namespace SetSecurity
             {
                 if (Directory.Exists(temp))
                 {
+                    // The admin-only folder and its files get no Users rule.
+                    if (Path.GetFileName(temp) == "UnknownDir") continue;
                     AddDirectorySecurity(temp, "Users", FileSystemRights.ReadAndExecute, AccessControlType.Allow);
                     SetUsersReadExecutePriv(temp);
                 }

@@ -19,10 +19,11 @@ namespace Core.Tests
             return dir;
         }
 
-        static string Run(string exe, string workDir)
+        static string Run(string exe, string workDir, string registry = null)
         {
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Path.GetDirectoryName(typeof(InstallerTests).Assembly.Location), exe) + "\"")
             { WorkingDirectory = workDir, UseShellExecute = false, RedirectStandardOutput = true };
+            if (registry != null) info.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
             using (Process p = Process.Start(info))
             {
                 string output = p.StandardOutput.ReadToEnd();
@@ -62,6 +63,19 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void SetSecurityStopsWhenTheInstallFolderIsNotRegistered()
+        {
+            string dir = NewInstallFolder();
+            string registry = Path.Combine(dir, "registry");
+            Directory.CreateDirectory(registry);
+
+            string output = Run("SetSecurity.exe", dir, registry);
+
+            Assert.False(Directory.Exists(Path.Combine(dir, "\\ErrorImage")));
+            Assert.DoesNotContain("All Security Had Setting Done.", output);
+        }
+
+        [Fact]
         public void WriteLogAppendsTimeStampedLinesToThePartsFile()
         {
             string dir = NewInstallFolder();
@@ -90,16 +104,16 @@ namespace Core.Tests
         public void PagesVetoJumpAndFinish()
         {
             var form = new SmWizardForm();
-            var first = new Page { Name = "first" };
+            var first = new Page { Name = "first", Leave = false };
             var second = new Page { Name = "second" };
             var last = new Page { Name = "last" };
             form.Controls.Add(first);
             form.Controls.Add(second);
             form.Controls.Add(last);
             form.Show();
+            Assert.True(first.Visible);
             form.SetWizardButtons(WizardButton.Back | WizardButton.Next);
 
-            first.Leave = false;
             form.OnNextButtonClick(null, EventArgs.Empty);
             Assert.True(first.Visible);
 

@@ -128,6 +128,7 @@ namespace SMWizard
             this.m_btnCancel.Size = new System.Drawing.Size(39, 23);
             this.m_btnCancel.TabIndex = 1;
             this.m_btnCancel.Text = "&Cancel";
+            this.m_btnCancel.Click += new System.EventHandler(this.OnCancelButtonClick);
             this.m_btnCancel.EnabledChanged += new System.EventHandler(this.m_btnCancel_EnabledChanged);
             // 
             // m_btnApply
@@ -260,8 +261,7 @@ namespace SMWizard
 
 			//Current page must allow leaving
 			SmWizardPage pagePrevious = null;
-			// On the first call from OnLoad, m_index is already 0, so page 0's OnKillActive runs
-			// before its own OnSetActive.
+			// On the first call from OnLoad, m_index is -1, so no page is asked to leave.
 			if( m_index != -1 )
 			{
 				pagePrevious = ((SmWizardPage) m_listPages[m_index]);
@@ -328,6 +328,7 @@ namespace SMWizard
 			if( m_listPages.Count > 0 )
 			{
 				//First Page display
+				m_index = -1;
 				ActivatePage( 0 );
 			}
 		}
@@ -590,11 +591,11 @@ namespace SMWizard
             if (m_btnNext.Enabled)
             {
                 int intX, intY;
-                // Cursor position relative to the form's Location. Example: form at (100,50) and
+                // Cursor position in the form's client area. Example: client area at (100,50) and
                 // cursor at (250,400) give (150,350). That point is inside btnNext at (143,343)
                 // with size 128x43.
-                intX = Cursor.Position.X - this.Location.X;
-                intY = Cursor.Position.Y - this.Location.Y;
+                intX = PointToClient(Cursor.Position).X;
+                intY = PointToClient(Cursor.Position).Y;
 
                 // Releasing inside the label shows the hover image; releasing outside shows
                 // normal. The bounds test includes the edges.
