@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Threading.Tasks;
 using ADODB;
 using DBCommonTools;
 using Tests.Shared;
@@ -24,5 +26,25 @@ public class ServiceTests : IClassFixture<ServiceFixture>
     public void BadSqlAnswersFailed()
     {
         Assert.False(DBCommon.ExecuteSQL("INSERT INTO NoSuchTable VALUES (1)"));
+    }
+
+    [Fact]
+    public void EachExchangeClosesItsPipe()
+    {
+        int before = Directory.GetFiles("/proc/self/fd").Length;
+        for (int i = 0; i < 5; i++)
+            Assert.True(DBCommon.ExecuteSQL("DELETE FROM SmartFaceAccounts WHERE UserIdentity = ?", "none"));
+        Assert.True(Directory.GetFiles("/proc/self/fd").Length < before + 5);
+    }
+}
+
+public class NoServiceTests
+{
+    [Fact]
+    public void WithoutTheServiceSqlFailsAfterTheConnectRetries()
+    {
+        Task<bool> run = Task.Run(() => DBCommon.ExecuteSQL("DELETE FROM SmartFaceAccounts"));
+        Assert.True(run.Wait(30000));
+        Assert.False(run.Result);
     }
 }

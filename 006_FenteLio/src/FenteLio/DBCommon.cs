@@ -9,8 +9,8 @@ namespace FenteLio
 	public class DBCommon
 	{
 		/// <summary>
-		/// Retries by calling itself until one write and read succeed, so it only ever returns true
-		/// and never gives up while the service stays unreachable.
+		/// Returns false, with an empty reply, when no connection is made (GetConnection has tried
+		/// for about 7 seconds) or the exchange throws.
 		/// </summary>
 		public static bool ReliableNamedPipeCommunication(
             string input, out string output)
@@ -26,12 +26,12 @@ namespace FenteLio
 					connection.Write(input);										
                     output = connection.Read();
 					result = true;
+					connection.Close();
 				}
 			}
 			catch (Exception ex)
 			{
-				// The connection is closed only on a failed exchange; after a successful one it is
-				// left open.
+				// A failed exchange closes the connection too.
 				if (connection != null)
 					connection.Close();
 			}
@@ -39,7 +39,7 @@ namespace FenteLio
 			if (result == true)
 				return true;
 
-			return ReliableNamedPipeCommunication(input, out output);
+			return false;
 		}
 
 		public static bool GetConnection(
@@ -100,12 +100,13 @@ namespace FenteLio
                 // string.
                 string input = "<<EXECUTE_SQL>>" + sql;
                 string output = "";
-                ReliableNamedPipeCommunication(input, out output);
+                if (!ReliableNamedPipeCommunication(input, out output))
+                    return false;
 
                 EventLogFile.LogFile.WriteLog(EventLogFile.SOFTWARE_PART.TRAY, "ExecuteSQL() Result - " + output);
 
-				// Only the exact reply "FAILED" counts as failure; any other reply, even empty, is
-				// success.
+				// Besides no reply, only the exact reply "FAILED" counts as failure; any other
+				// reply, even empty, is success.
 				if (output == "FAILED")
 				{
 					return false;

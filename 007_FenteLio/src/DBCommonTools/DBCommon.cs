@@ -21,8 +21,8 @@ namespace DBCommonTools
     public class DBCommon
     {
         /// <summary>
-        /// Always returns true: if no connection is made or the exchange throws, it calls itself
-        /// again with the same input and keeps going until a reply is read.
+        /// Returns false, with an empty reply, if no connection is made (GetConnection has tried for
+        /// about 7 seconds) or the exchange throws.
         /// </summary>
         public static bool ReliableNamedPipeCommunication(string input, out string output)
         {
@@ -37,16 +37,17 @@ namespace DBCommonTools
                     connection.Write(input);
                     output = connection.Read();
                     flag = true;
+                    connection.Close();
                 }
             }
             catch (Exception)
             {
-                // A connection that threw is closed before the next attempt opens a new one.
+                // A connection that threw is closed as well.
                 if (connection != null)
                     connection.Close();
             }
 
-            return flag || ReliableNamedPipeCommunication(input, out output);
+            return flag;
         }
 
         /// <summary>
@@ -99,10 +100,11 @@ namespace DBCommonTools
             try
             {
                 string output = "";
-                ReliableNamedPipeCommunication(command, out output);
+                if (!ReliableNamedPipeCommunication(command, out output))
+                    return false;
                 LogFile.WriteLog(SOFTWARE_PART.TRAY, "ExecuteCommand() result - " + output);
-                // Only the exact reply "FAILED" counts as failure; any other reply, including an
-                // empty one, counts as success.
+                // Besides no reply, only the exact reply "FAILED" counts as failure; any other
+                // reply, including an empty one, counts as success.
                 if (output == "FAILED")
                     return false;
                 else
@@ -125,7 +127,8 @@ namespace DBCommonTools
                 // command.
                 string input = "<<EXECUTE_SQL>>" + sql;
                 string output = "";
-                ReliableNamedPipeCommunication(input, out output);
+                if (!ReliableNamedPipeCommunication(input, out output))
+                    return false;
                 LogFile.WriteLog(SOFTWARE_PART.TRAY, "ExecuteSQL() result - " + output);
                 if (output == "FAILED")
                     return false;
