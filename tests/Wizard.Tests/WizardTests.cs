@@ -73,13 +73,17 @@ public class WizardTests : IClassFixture<ServiceFixture>, IDisposable
         Assert.True(done());
     }
 
-    TrainingWizard LogOn(string password)
+    TrainingWizard LogOn(string password, bool enter = false)
     {
         TrainingWizard wizard = new TrainingWizard();
         wizard.Show();
         WaitFor(() => wizard.m_btnNext.Enabled);
-        Page<Page1Logon>(wizard).Controls.Find("m_PassWord", true)[0].Text = password;
-        wizard.OnNextButtonClick(null, EventArgs.Empty);
+        Control box = Page<Page1Logon>(wizard).Controls.Find("m_PassWord", true)[0];
+        box.Text = password;
+        if (enter)
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { new KeyEventArgs(Keys.Return) });
+        else
+            wizard.OnNextButtonClick(null, EventArgs.Empty);
         return wizard;
     }
 
@@ -95,7 +99,7 @@ public class WizardTests : IClassFixture<ServiceFixture>, IDisposable
             Assert.True(Page<Page1Logon>(wizard).Visible);
         }
 
-        using (TrainingWizard wizard = LogOn(Password))
+        using (TrainingWizard wizard = LogOn(Password, true))
         {
             Assert.True(Page<Page2Train>(wizard).Visible);
             ADODB.Recordset rs;

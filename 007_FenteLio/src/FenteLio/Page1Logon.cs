@@ -454,11 +454,10 @@ namespace FenteLio
 
 		private void TextPassWord_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			// Enter in the password box runs the same checks and database setup as Next, and
-			// ignores the returned string.
+			// Enter in the password box does what the wizard's Next does.
 			if(e.KeyCode == Keys.Return && sender == m_PassWord)
 			{
-				OnNext();
+				SmWizard.OnNextButtonClick(sender, e);
 			}
 		}
 

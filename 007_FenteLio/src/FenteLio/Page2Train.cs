@@ -384,9 +384,6 @@ namespace FenteLio
 			GCHandle pin_ptr = GCHandle.Alloc( str, GCHandleType.Pinned );
 			IntPtr start_ptr = pin_ptr.AddrOfPinnedObject();
 
-			// Access Camera API to get image
-			SMFImage.Image.GetBuffer( (IntPtr)start_ptr );
-			
 			// obtain image from buffer
 			int widthbytes = width*3;
 			// The camera buffer is bottom-up, so its rows are copied top-down into the bitmap,
@@ -458,6 +455,7 @@ namespace FenteLio
 						// draw rect guide
 						Pen pen =  new Pen (Color.Yellow, 2 );      // interface parameter: define the area of the frame
 						DrawCornerRectWithScale ( previewImage, myGraphics, 60, 40, 200, 160, pen );
+						pen.Dispose();
 
 						// check face location
 
@@ -483,6 +481,7 @@ namespace FenteLio
 								pen = new Pen (Color.Red, 2 );		// draw red frame if not passed
 							}
 							DrawRectWithScale ( previewImage, myGraphics, faceLocationObject.m_X, faceLocationObject.m_Y, faceLocationObject.m_Width, faceLocationObject.m_Height, pen );
+							pen.Dispose();
 					
 							// A frame is kept only when the recent detection history passes, the
 							// last location check passed and the eye confidence passes. Frames
@@ -517,6 +516,8 @@ namespace FenteLio
 
 							}
 						}
+						myGraphics.Dispose();
+						previewImage.Dispose();
 					}
 				}
 				else
@@ -758,6 +759,7 @@ namespace FenteLio
 				// draw rect guide
 				Pen pen =  new Pen (Color.Yellow, 2 );      // interface parameter: define the area of the frame
 				DrawCornerRectWithScale ( previewImage, myGraphics, 60, 40, 200, 160, pen );
+				pen.Dispose();
 
 				// check face location
 
@@ -784,7 +786,10 @@ namespace FenteLio
 						pen = new Pen (Color.Red, 2 );		// draw red frame if not passed
 					}
 					DrawRectWithScale ( previewImage, myGraphics, faceLocationObject.m_X, faceLocationObject.m_Y, faceLocationObject.m_Width, faceLocationObject.m_Height, pen );
+					pen.Dispose();
 				}
+				myGraphics.Dispose();
+				previewImage.Dispose();
 			}
 			if (!m_FinishCapture){
 				// Automatic capture needs three things: an acceptable face in this frame, a

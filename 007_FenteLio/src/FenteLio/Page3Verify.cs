@@ -361,6 +361,7 @@ namespace FenteLio
             m_VerifyButton.Enabled = false;
             m_VerifyButton.Visible = false;
             m_bAutoStartMode = true;
+            m_InVerifyProcess = false;
             this.m_StatusBar.Position = 0;
             // Only Back is offered until verification passes.
             SmWizard.SetWizardButtons(SMWizard.WizardButton.wbBack);
@@ -386,9 +387,6 @@ namespace FenteLio
             hObject = GCHandle.Alloc(str, GCHandleType.Pinned);
             ptrBuffer = hObject.AddrOfPinnedObject();
 
-            // This fills the caller's array again with the current frame, so the bitmap may show a
-            // newer frame than the one passed to face detection.
-            SMFImage.Image.GetBuffer((IntPtr)ptrBuffer);
 
             int stride;
             stride = width * 3;
@@ -457,6 +455,7 @@ namespace FenteLio
                     Pen pen1 = new Pen(Color.Yellow, 2);
                     // Draw fixed rectangle
                     DrawCornerRectWithScale(showImageObj, myGraphics, 60, 40, 200, 160, pen1);
+                    pen1.Dispose();
                     FaceLocationObject face = new FaceLocationObject();
                     face.GetFaceLocation(ret);
                     int nCheckResult = 0;
@@ -468,7 +467,10 @@ namespace FenteLio
                         if (acceptable) pen = new Pen(Color.Green, 2);
                         else pen = new Pen(Color.Red, 2);
                         DrawRectWithScale(showImageObj, myGraphics, face.m_X, face.m_Y, face.m_Width, face.m_Height, pen);
+                        pen.Dispose();
                     }
+                    myGraphics.Dispose();
+                    showImageObj.Dispose();
                 }
             }
 
@@ -692,6 +694,7 @@ namespace FenteLio
                 Pen pen1 = new Pen(Color.Yellow, 2);
                 // Draw fixed rectangle
                 DrawCornerRectWithScale(showImageObj, myGraphics, 60, 40, 200, 160, pen1);
+                pen1.Dispose();
                 FaceLocationObject face = new FaceLocationObject();
                 face.GetFaceLocation(ret);
                 int nCheckResult = 0;
@@ -714,7 +717,10 @@ namespace FenteLio
                         
 
                     DrawRectWithScale(showImageObj, myGraphics, face.m_X, face.m_Y, face.m_Width, face.m_Height, pen);
+                    pen.Dispose();
                 }
+                myGraphics.Dispose();
+                showImageObj.Dispose();
             }
             // Auto capture starts only when four things hold at once: auto mode is on, no verify
             // is already running, the face was placed acceptably in this frame, and the countdown

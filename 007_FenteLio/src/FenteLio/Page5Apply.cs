@@ -170,7 +170,7 @@ namespace FenteLio
 			// at least five entries, and every buffer entry must be a byte array.
 			for(int i=0; i<5; ++i)
 			{
-				file = File.OpenWrite(Page2Train.m_StoreImagePath[i]);
+				file = File.Create(Page2Train.m_StoreImagePath[i]);
 				file.Write((byte[])Page2Train.m_ImageBuffer[i],0,((byte[])Page2Train.m_ImageBuffer[i]).Length);
 				file.Close();
 			}
