@@ -161,7 +161,7 @@ namespace SafetyGuard
                     // The time is compared as text, so both sides must use the same "HH:mm" form
                     // for a duplicate to be found.
                     string itemTime = listItem.SubItems[1].Text;
-                    string scheduleTime = string.Format("{0}:{1}", HourBox.Text, MinBox.Text);
+                    string scheduleTime = string.Format("{0}:{1}", HourBox.Text.PadLeft(2, '0'), MinBox.Text.PadLeft(2, '0'));
 
                     if (itemTime == scheduleTime)
                         isExisted = true;                    
