@@ -230,8 +230,12 @@ namespace ZALNEZO
 
             // The designer images are redrawn from the RightMenuItems resources at the control
             // size. The resource key is the AccessibleName, so renaming it breaks the lookup.
+            Image designerOK = btnOK.Image;
+            Image designerClose = btnTitlebarClose.Image;
             btnOK.Image = GetImageFromAssembly(btnOK, "RightMenuItems", btnOK.AccessibleName, btnOK.Width, btnOK.Height);
             btnTitlebarClose.Image = GetImageFromAssembly(btnTitlebarClose, "RightMenuItems", btnTitlebarClose.AccessibleName, btnTitlebarClose.Width, btnTitlebarClose.Height);
+            designerOK.Dispose();
+            designerClose.Dispose();
         }
 
         private void AboutForm_FormClosing(object sender, FormClosingEventArgs e)
@@ -267,7 +271,10 @@ namespace ZALNEZO
             resource = new System.Resources.ResourceManager("ZALNEZO." + fileName, assembly);
             buffer = new System.Drawing.Bitmap(width, height);
             graphic = System.Drawing.Graphics.FromImage(buffer);
-            graphic.DrawImage((Image)resource.GetObject(itemName), 0, 0, width, height);
+            Image source = (Image)resource.GetObject(itemName);
+            graphic.DrawImage(source, 0, 0, width, height);
+            source.Dispose();
+            graphic.Dispose();
 
             return buffer;
         }

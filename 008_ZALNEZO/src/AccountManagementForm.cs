@@ -241,6 +241,8 @@ namespace ZALNEZO
 			// gets all three enabled.
 			if (Module1.g_bCurrentUserExistAccount == 0)
 			{
+				Image m_DeleteImage = btnDeleteAccount.Image;
+				Image m_UpdateImage = btnUpdateAccount.Image;
 				btnDeleteAccount.Image = GetImageFromAssembly(btnDeleteAccount
 					,"RightMenuItems"
 					,"Delete_Account_disable"
@@ -251,14 +253,18 @@ namespace ZALNEZO
 					,"Update_Account_disable"
 					,btnUpdateAccount.Width
 					,btnUpdateAccount.Height);	
+				m_DeleteImage.Dispose();
+				m_UpdateImage.Dispose();
 			}
             else if (!m_IsUserAdmin)
             {
+				Image m_CreateImage = btnCreateNewAccount.Image;
 				btnCreateNewAccount.Image = GetImageFromAssembly(btnCreateNewAccount
 					,"RightMenuItems"
 					,"Create_New_Account_disable"
 					,btnCreateNewAccount.Width
 					,btnCreateNewAccount.Height);	
+				m_CreateImage.Dispose();
 				m_IsStdCreate = false;
 			}
 
@@ -296,11 +302,14 @@ namespace ZALNEZO
 			m_GdiBitmap = new Bitmap(width,height);
 
 			g = System.Drawing.Graphics.FromImage(m_GdiBitmap);
-			g.DrawImage((System.Drawing.Image)((System.Resources.ResourceManager)rms).GetObject(itemName)
+			System.Drawing.Image m_SourceImage = (System.Drawing.Image)((System.Resources.ResourceManager)rms).GetObject(itemName);
+			g.DrawImage(m_SourceImage
 				,0
 				,0
 				,width
 				,height);
+			m_SourceImage.Dispose();
+			g.Dispose();
 			return (Image)m_GdiBitmap;
 
 		}
@@ -567,6 +576,7 @@ namespace ZALNEZO
 			{
 				int iCurrentMouseX=0,iCurrentMouseY=0;
 				m_tempPictBox = (System.Windows.Forms.PictureBox)(m_PictureList[i]);
+				Image m_OldImage = m_tempPictBox.Image;
 				// Locking takes priority over everything else. Every button, including both close
 				// buttons, gets its "_disable" image.
 				if (Module1.g_bMenuLocked == 1)
@@ -639,6 +649,7 @@ namespace ZALNEZO
 					}
 
 				}
+				m_OldImage.Dispose();
 			}
 		}
 

@@ -254,7 +254,10 @@ namespace ZALNEZO
 			manager = new ResourceManager("ZALNEZO." + fileName, executingAssembly);
 			bitmap = new Bitmap(width, height);
 			graphics = Graphics.FromImage(bitmap);
-			graphics.DrawImage((Image)manager.GetObject(itemName), 0, 0, width, height);
+			Image source = (Image)manager.GetObject(itemName);
+			graphics.DrawImage(source, 0, 0, width, height);
+			source.Dispose();
+			graphics.Dispose();
 			Image result = bitmap;
 			return result;
 		}

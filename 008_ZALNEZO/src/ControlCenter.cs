@@ -749,9 +749,12 @@ namespace ZALNEZO
             graphics = Graphics.FromImage(bitmap);
             // The resource image is stretched onto a new bitmap of exactly width by height, so a
             // swapped image keeps the control's size. The caller owns the returned bitmap.
+            Image source = (Image)resourceManager.GetObject(itemName);
             graphics.DrawImage(
-                (Image)resourceManager.GetObject(itemName), 
+                source,
                 0, 0, width, height);
+            source.Dispose();
+            graphics.Dispose();
 
             return (Image)bitmap;
         }

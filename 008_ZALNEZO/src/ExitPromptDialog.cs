@@ -280,7 +280,10 @@ namespace ZALNEZO
             image = new Bitmap(width, height);
             graph = Graphics.FromImage(image);
 
-            graph.DrawImage((Image)(resources.GetObject(itemName)), 0, 0, width, height);
+            Image source = (Image)(resources.GetObject(itemName));
+            graph.DrawImage(source, 0, 0, width, height);
+            source.Dispose();
+            graph.Dispose();
             return image;
         }
         #endregion

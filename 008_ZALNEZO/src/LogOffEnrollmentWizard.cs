@@ -151,6 +151,8 @@ namespace ZALNEZO
 			bmp = new Bitmap(btnUEWU.Width, btnUEWU.Height);
 			gx = Graphics.FromImage(bmp);
 			gx.DrawImage((Image)rm.GetObject("btnUEWU_on"), 0, 0, btnUEWU.Width, btnUEWU.Height);
+			gx.Dispose();
+			btnUEWU.Image.Dispose();
 			btnUEWU.Image = bmp;
 		}
 
@@ -167,6 +169,8 @@ namespace ZALNEZO
 			bmp = new Bitmap(btnUEWU.Width, btnUEWU.Height);
 			gx = Graphics.FromImage(bmp);
 			gx.DrawImage((Image)rm.GetObject("btnUEWU"), 0, 0, btnUEWU.Width, btnUEWU.Height);
+			gx.Dispose();
+			btnUEWU.Image.Dispose();
 			btnUEWU.Image = bmp;
 		}
 
@@ -187,6 +191,8 @@ namespace ZALNEZO
 			bmp = new Bitmap(btnUESA.Width, btnUESA.Height);
 			gx = Graphics.FromImage(bmp);
 			gx.DrawImage((Image)rm.GetObject("btnUSFA_on"), 0, 0, btnUESA.Width, btnUESA.Height);
+			gx.Dispose();
+			btnUESA.Image.Dispose();
 			btnUESA.Image = bmp;
 		}
 
@@ -203,6 +209,8 @@ namespace ZALNEZO
 			bmp = new Bitmap(btnUESA.Width, btnUESA.Height);
 			gx = Graphics.FromImage(bmp);
 			gx.DrawImage((Image)rm.GetObject("btnUSFA"), 0, 0, btnUESA.Width, btnUESA.Height);
+			gx.Dispose();
+			btnUESA.Image.Dispose();
 			btnUESA.Image = bmp;
 		}
 
@@ -223,6 +231,8 @@ namespace ZALNEZO
 			bmp = new Bitmap(btnBack.Width, btnBack.Height);
 			gx = Graphics.FromImage(bmp);
 			gx.DrawImage((Image)rm.GetObject("btnBack_on"), 0, 0, btnBack.Width, btnBack.Height);
+			gx.Dispose();
+			btnBack.Image.Dispose();
 			btnBack.Image = bmp;
 		}
 
@@ -239,6 +249,8 @@ namespace ZALNEZO
 			bmp = new Bitmap(btnBack.Width, btnBack.Height);
 			gx = Graphics.FromImage(bmp);
 			gx.DrawImage((Image)rm.GetObject("btnBack"), 0, 0, btnBack.Width, btnBack.Height);
+			gx.Dispose();
+			btnBack.Image.Dispose();
 			btnBack.Image = bmp;
 		}
 

@@ -114,7 +114,11 @@ namespace ZALNEZO
 
             bmp = new Bitmap(btnEW.Width, btnEW.Height);
             gx = Graphics.FromImage(bmp);
-            gx.DrawImage((Image)rm.GetObject("btnEW_on"), 0, 0, btnEW.Width, btnEW.Height);
+            Image source = (Image)rm.GetObject("btnEW_on");
+            gx.DrawImage(source, 0, 0, btnEW.Width, btnEW.Height);
+            source.Dispose();
+            gx.Dispose();
+            btnEW.Image.Dispose();
             btnEW.Image = bmp;
         }
 
@@ -134,7 +138,11 @@ namespace ZALNEZO
 
             bmp = new Bitmap(btnEW.Width, btnEW.Height);
             gx = Graphics.FromImage(bmp);
-            gx.DrawImage((Image)rm.GetObject("btnEW"), 0, 0, btnEW.Width, btnEW.Height);
+            Image source = (Image)rm.GetObject("btnEW");
+            gx.DrawImage(source, 0, 0, btnEW.Width, btnEW.Height);
+            source.Dispose();
+            gx.Dispose();
+            btnEW.Image.Dispose();
             btnEW.Image = bmp;
         }
 

@@ -190,6 +190,8 @@ namespace ZALNEZO
       // The resource key is btnAPW rather than the control name, so renaming the control does not
       // change which image loads.
       graph.DrawImage((System.Drawing.Image)rm.GetObject("btnAPW_on"),0,0,btnPW.Width,btnPW.Height);
+      graph.Dispose();
+      btnPW.Image.Dispose();
       btnPW.Image = (Image)bmp;
     }
     /// <summary>
@@ -208,6 +210,8 @@ namespace ZALNEZO
       bmp = new Bitmap(btnPW.Width,btnPW.Height);             //Creating bitmap.
       graph = Graphics.FromImage(bmp);                      //Creating graphics from bmp picture box.
       graph.DrawImage((System.Drawing.Image)rm.GetObject("btnAPW"),0,0,btnPW.Width,btnPW.Height);
+      graph.Dispose();
+      btnPW.Image.Dispose();
       btnPW.Image = (Image)bmp;
     }
 
@@ -227,6 +231,8 @@ namespace ZALNEZO
       bmp = new Bitmap(btnPM.Width,btnPM.Height);  //Creating bitmap.
       graph = Graphics.FromImage(bmp);            //Creating graphics from bmp picture box.
       graph.DrawImage((System.Drawing.Image)rm.GetObject("btnPM_on"),0,0,btnPM.Width,btnPM.Height);
+      graph.Dispose();
+      btnPM.Image.Dispose();
       btnPM.Image = (Image)bmp;
     }
     private void btnPM_MouseLeave(object sender, System.EventArgs e)
@@ -242,6 +248,8 @@ namespace ZALNEZO
       bmp = new Bitmap(btnPM.Width,btnPM.Height);             //Creating bitmap.
       graph = Graphics.FromImage(bmp);                      //Creating graphics from bmp picture box.
       graph.DrawImage((System.Drawing.Image)rm.GetObject("btnPM"),0,0,btnPM.Width,btnPM.Height);
+      graph.Dispose();
+      btnPM.Image.Dispose();
       btnPM.Image = (Image)bmp;
     }
 
@@ -261,6 +269,8 @@ namespace ZALNEZO
       bmp = new Bitmap(btnEventManagement.Width,btnEventManagement.Height);  //Creating bitmap.
       graph = Graphics.FromImage(bmp);            //Creating graphics from bmp picture box.
       graph.DrawImage((System.Drawing.Image)rm.GetObject("btnEM_on"),0,0,btnEventManagement.Width,btnEventManagement.Height);
+      graph.Dispose();
+      btnEventManagement.Image.Dispose();
       btnEventManagement.Image = (Image)bmp;
     }
     /// <summary>
@@ -279,6 +289,8 @@ namespace ZALNEZO
       bmp = new Bitmap(btnEventManagement.Width,btnEventManagement.Height);             //Creating bitmap.
       graph = Graphics.FromImage(bmp);                      //Creating graphics from bmp picture box.
       graph.DrawImage((System.Drawing.Image)rm.GetObject("btnEM"),0,0,btnEventManagement.Width,btnEventManagement.Height);
+      graph.Dispose();
+      btnEventManagement.Image.Dispose();
       btnEventManagement.Image = (Image)bmp;
     }
 
@@ -298,6 +310,8 @@ namespace ZALNEZO
       bmp = new Bitmap(btnOption.Width,btnOption.Height);  //Creating bitmap.
       graph = Graphics.FromImage(bmp);            //Creating graphics from bmp picture box.
       graph.DrawImage((System.Drawing.Image)rm.GetObject("btnOption_on"),0,0,btnOption.Width,btnOption.Height);
+      graph.Dispose();
+      btnOption.Image.Dispose();
       btnOption.Image = (Image)bmp;
     }
     private void btnOption_MouseLeave(object sender, System.EventArgs e)
@@ -313,6 +327,8 @@ namespace ZALNEZO
       bmp = new Bitmap(btnOption.Width,btnOption.Height);             //Creating bitmap.
       graph = Graphics.FromImage(bmp);                      //Creating graphics from bmp picture box.
       graph.DrawImage((System.Drawing.Image)rm.GetObject("btnOption"),0,0,btnOption.Width,btnOption.Height);
+      graph.Dispose();
+      btnOption.Image.Dispose();
       btnOption.Image = (Image)bmp;
     }
     /// <summary>
@@ -332,6 +348,8 @@ namespace ZALNEZO
       bmp = new Bitmap(btnBack.Width,btnBack.Height);  //Creating bitmap.
       graph = Graphics.FromImage(bmp);            //Creating graphics from bmp picture box.
       graph.DrawImage((System.Drawing.Image)rm.GetObject("btnBack_on"),0,0,btnBack.Width,btnBack.Height);
+      graph.Dispose();
+      btnBack.Image.Dispose();
       btnBack.Image = (Image)bmp;
     }
     private void btnBack_MouseLeave(object sender, System.EventArgs e)
@@ -347,6 +365,8 @@ namespace ZALNEZO
       bmp = new Bitmap(btnBack.Width,btnBack.Height);             //Creating bitmap.
       graph = Graphics.FromImage(bmp);                      //Creating graphics from bmp picture box.
       graph.DrawImage((System.Drawing.Image)rm.GetObject("btnBack"),0,0,btnBack.Width,btnBack.Height);
+      graph.Dispose();
+      btnBack.Image.Dispose();
       btnBack.Image = (Image)bmp;
     }
 

@@ -189,7 +189,11 @@ namespace ZALNEZO
       graph = Graphics.FromImage(bmp);            //Creating graphics from bmp picture box.
       // The resource is stretched to the label's Width and Height, so a resource of another size
       // is scaled rather than clipped.
-      graph.DrawImage((System.Drawing.Image)rm.GetObject("btnUSFA_on"),0,0,btnUA.Width,btnUA.Height);
+      System.Drawing.Image source = (System.Drawing.Image)rm.GetObject("btnUSFA_on");
+      graph.DrawImage(source,0,0,btnUA.Width,btnUA.Height);
+      source.Dispose();
+      graph.Dispose();
+      btnUA.Image.Dispose();
       btnUA.Image = (Image)bmp;
     }
     /// <summary>
@@ -208,7 +212,11 @@ namespace ZALNEZO
 
       bmp = new Bitmap(btnUA.Width,btnUA.Height);             //Creating bitmap.
       graph = Graphics.FromImage(bmp);                      //Creating graphics from bmp picture box.
-      graph.DrawImage((System.Drawing.Image)rm.GetObject("btnUSFA"),0,0,btnUA.Width,btnUA.Height);
+      System.Drawing.Image source = (System.Drawing.Image)rm.GetObject("btnUSFA");
+      graph.DrawImage(source,0,0,btnUA.Width,btnUA.Height);
+      source.Dispose();
+      graph.Dispose();
+      btnUA.Image.Dispose();
       btnUA.Image = (Image)bmp;
     }
     /// <summary>
@@ -226,7 +234,11 @@ namespace ZALNEZO
 
       bmp = new Bitmap(btnDA.Width,btnDA.Height);  //Creating bitmap.
       graph = Graphics.FromImage(bmp);            //Creating graphics from bmp picture box.
-      graph.DrawImage((System.Drawing.Image)rm.GetObject("btnDSFA_on"),0,0,btnDA.Width,btnDA.Height);
+      System.Drawing.Image source = (System.Drawing.Image)rm.GetObject("btnDSFA_on");
+      graph.DrawImage(source,0,0,btnDA.Width,btnDA.Height);
+      source.Dispose();
+      graph.Dispose();
+      btnDA.Image.Dispose();
       btnDA.Image = (Image)bmp;
     }
     private void btnDA_MouseLeave(object sender, System.EventArgs e)
@@ -241,7 +253,11 @@ namespace ZALNEZO
 
       bmp = new Bitmap(btnDA.Width,btnDA.Height);             //Creating bitmap.
       graph = Graphics.FromImage(bmp);                      //Creating graphics from bmp picture box.
-      graph.DrawImage((System.Drawing.Image)rm.GetObject("btnDSFA"),0,0,btnDA.Width,btnDA.Height);
+      System.Drawing.Image source = (System.Drawing.Image)rm.GetObject("btnDSFA");
+      graph.DrawImage(source,0,0,btnDA.Width,btnDA.Height);
+      source.Dispose();
+      graph.Dispose();
+      btnDA.Image.Dispose();
       btnDA.Image = (Image)bmp;
     }
     /// <summary>
@@ -260,7 +276,11 @@ namespace ZALNEZO
 
       bmp = new Bitmap(btnCNWU.Width,btnCNWU.Height);  //Creating bitmap.
       graph = Graphics.FromImage(bmp);            //Creating graphics from bmp picture box.
-      graph.DrawImage((System.Drawing.Image)rm.GetObject("btnCNWU_on"),0,0,btnCNWU.Width,btnCNWU.Height);
+      System.Drawing.Image source = (System.Drawing.Image)rm.GetObject("btnCNWU_on");
+      graph.DrawImage(source,0,0,btnCNWU.Width,btnCNWU.Height);
+      source.Dispose();
+      graph.Dispose();
+      btnCNWU.Image.Dispose();
       btnCNWU.Image = (Image)bmp;
     }
     private void btnCNWU_MouseLeave(object sender, System.EventArgs e)
@@ -275,7 +295,11 @@ namespace ZALNEZO
 
       bmp = new Bitmap(btnCNWU.Width,btnCNWU.Height);             //Creating bitmap.
       graph = Graphics.FromImage(bmp);                      //Creating graphics from bmp picture box.
-      graph.DrawImage((System.Drawing.Image)rm.GetObject("btnCNWU"),0,0,btnCNWU.Width,btnCNWU.Height);
+      System.Drawing.Image source = (System.Drawing.Image)rm.GetObject("btnCNWU");
+      graph.DrawImage(source,0,0,btnCNWU.Width,btnCNWU.Height);
+      source.Dispose();
+      graph.Dispose();
+      btnCNWU.Image.Dispose();
       btnCNWU.Image = (Image)bmp;
     }
     /// <summary>
@@ -293,7 +317,11 @@ namespace ZALNEZO
 
       bmp = new Bitmap(btnBack.Width,btnBack.Height);  //Creating bitmap.
       graph = Graphics.FromImage(bmp);            //Creating graphics from bmp picture box.
-      graph.DrawImage((System.Drawing.Image)rm.GetObject("btnBack_on"),0,0,btnBack.Width,btnBack.Height);
+      System.Drawing.Image source = (System.Drawing.Image)rm.GetObject("btnBack_on");
+      graph.DrawImage(source,0,0,btnBack.Width,btnBack.Height);
+      source.Dispose();
+      graph.Dispose();
+      btnBack.Image.Dispose();
       btnBack.Image = (Image)bmp;
     }
     private void btnBack_MouseLeave(object sender, System.EventArgs e)
@@ -308,7 +336,11 @@ namespace ZALNEZO
 
       bmp = new Bitmap(btnBack.Width,btnBack.Height);             //Creating bitmap.
       graph = Graphics.FromImage(bmp);                      //Creating graphics from bmp picture box.
-      graph.DrawImage((System.Drawing.Image)rm.GetObject("btnBack"),0,0,btnBack.Width,btnBack.Height);
+      System.Drawing.Image source = (System.Drawing.Image)rm.GetObject("btnBack");
+      graph.DrawImage(source,0,0,btnBack.Width,btnBack.Height);
+      source.Dispose();
+      graph.Dispose();
+      btnBack.Image.Dispose();
       btnBack.Image = (Image)bmp;
     }
 

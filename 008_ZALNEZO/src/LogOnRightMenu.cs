@@ -176,6 +176,7 @@ namespace ZALNEZO
 			bmp = new Bitmap(btnEW.Width, btnEW.Height);
 			gx = Graphics.FromImage(bmp);
 			gx.DrawImage((Image)rm.GetObject("btnEW_on"), 0, 0, btnEW.Width, btnEW.Height);
+			gx.Dispose();
 			btnEW.Image = bmp;
 		}
 
@@ -196,6 +197,7 @@ namespace ZALNEZO
 			bmp = new Bitmap(btnEW.Width, btnEW.Height);
 			gx = Graphics.FromImage(bmp);
 			gx.DrawImage((Image)rm.GetObject("btnEW"), 0, 0, btnEW.Width, btnEW.Height);
+			gx.Dispose();
 			btnEW.Image = bmp;
 		}
 
@@ -215,6 +217,7 @@ namespace ZALNEZO
 			bmp = new Bitmap(btnPW.Width, btnPW.Height);
 			gx = Graphics.FromImage(bmp);
 			gx.DrawImage((Image)rm.GetObject("btnIMPW_on"), 0, 0, btnPW.Width, btnPW.Height);
+			gx.Dispose();
 			btnPW.Image = bmp;
 		}
 
@@ -231,6 +234,7 @@ namespace ZALNEZO
 			bmp = new Bitmap(btnPW.Width, btnPW.Height);
 			gx = Graphics.FromImage(bmp);
 			gx.DrawImage((Image)rm.GetObject("btnIMPW"), 0, 0, btnPW.Width, btnPW.Height);
+			gx.Dispose();
 			btnPW.Image = bmp;
 		}
 
@@ -247,6 +251,7 @@ namespace ZALNEZO
 			bmp = new Bitmap(btnAdvanceFeature.Width, btnAdvanceFeature.Height);
 			gx = Graphics.FromImage(bmp);
 			gx.DrawImage((Image)rm.GetObject("btnAF_on"), 0, 0, btnAdvanceFeature.Width, btnAdvanceFeature.Height);
+			gx.Dispose();
 			btnAdvanceFeature.Image = bmp;
 		}
 
@@ -263,6 +268,7 @@ namespace ZALNEZO
 			bmp = new Bitmap(btnAdvanceFeature.Width, btnAdvanceFeature.Height);
 			gx = Graphics.FromImage(bmp);
 			gx.DrawImage((Image)rm.GetObject("btnAF"), 0, 0, btnAdvanceFeature.Width, btnAdvanceFeature.Height);
+			gx.Dispose();
 			btnAdvanceFeature.Image = bmp;
 		}
 

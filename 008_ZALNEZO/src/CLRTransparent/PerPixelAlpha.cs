@@ -110,11 +110,16 @@ namespace CLRTransparent
 
                 graphnew = Graphics.FromImage(transformBitMap);
                 graphnew.DrawImage(image, 0, 0, (float)((float)m_ImageWidth * fRelitive * 1.06), (float)((float)m_ImageHeight * fRelitive * 0.99));
+                graphnew.Dispose();
+                graph.Dispose();
 
                 return transformBitMap;
             }
             else
+            {
+                graph.Dispose();
                 return image;
+            }
         }
 
         public void SetBitmap(Bitmap bitmap)
