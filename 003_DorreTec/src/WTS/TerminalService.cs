@@ -132,12 +132,12 @@ namespace WTS
         }
 
         /// <summary>
-        /// A single 32-bit field per record; GETSServerNameList steps through the returned buffer
-        /// by this size.
+        /// A single string-pointer field per record; GETSServerNameList steps through the returned
+        /// buffer by this size.
         /// </summary>
         public struct WTS_SERVER_INFO
         {
-            public UInt32 pServerName;
+            public string pServerName;
         }
 
         #endregion
@@ -146,7 +146,7 @@ namespace WTS
 
        // WTSApi functions
 
-        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern void WTSFreeMemory(
                                IntPtr ppBuffer);
        
@@ -154,7 +154,7 @@ namespace WTS
         /// <summary>
         /// On success the buffer is allocated by the API and must be released with WTSFreeMemory.
         /// </summary>
-        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern Boolean WTSQuerySessionInformation(
             IntPtr hServer,
             UInt32 sessionId,
@@ -167,7 +167,7 @@ namespace WTS
         /// The version argument must be 1; the count comes back in pBytesReturned as a number of
         /// records, not bytes.
         /// </summary>
-        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern Boolean WTSEnumerateSessions(
             IntPtr hServer,            
             Int32 reserved,            
@@ -175,7 +175,7 @@ namespace WTS
             out IntPtr ppBuffer,      
             out UInt32 pBytesReturned 
         );
-        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.StdCall)]
 
                public static extern Boolean WTSQueryUserConfig(
             IntPtr pServerName,
@@ -190,7 +190,7 @@ namespace WTS
         /// pCount returns the number of server records, which GETSServerNameList uses as its loop
         /// bound.
         /// </summary>
-        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.StdCall)]
 
         public static extern Boolean WTSEnumerateServers(
             IntPtr pDomainName,
@@ -205,7 +205,7 @@ namespace WTS
         /// <summary>
         /// SetLastError lets callers read the Win32 error code after a false return.
         /// </summary>
-        [DllImport("wtsapi32.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 
         public static extern bool WTSDisconnectSession(
           IntPtr hServer,
@@ -214,7 +214,7 @@ namespace WTS
          );
 
 
-        [DllImport("wtsapi32.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 
         public static extern bool WTSLogoffSession(
             IntPtr hServer,
@@ -227,7 +227,7 @@ namespace WTS
         /// Title and message lengths are passed separately from the strings; pResponse receives the
         /// button the user chose.
         /// </summary>
-        [DllImport("wtsapi32.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
         public static extern bool WTSSendMessage(
             IntPtr hServer,
             [MarshalAs(UnmanagedType.I4)] UInt32 SessionId,
@@ -412,8 +412,8 @@ namespace WTS
             if (bResult == true)
             {
 
-                // The buffer holds a single integer protocol code rather than text.
-                switch (Marshal.ReadInt32(buffer))
+                // The buffer holds a single 16-bit integer protocol code rather than text.
+                switch (Marshal.ReadInt16(buffer))
                 {
                     case TerminalService.WTS_PROTOCOL_TYPE_CONSOLE:
                         ProtocolType = "Console";
@@ -485,7 +485,7 @@ namespace WTS
 
             if (bResult == true)
             {
-                int address = (int)buffer;
+                long address = (long)buffer;
                 ClientName = Marshal.PtrToStringAnsi(new IntPtr(address));
             }
             TerminalService.WTSFreeMemory(buffer);
@@ -562,7 +562,7 @@ namespace WTS
                 // reads below.
                 ClientAddress.Address = new byte[bytesReturned - 1];
 
-                int current = (int)buffer;
+                long current = (long)buffer;
                 Type ptrType = typeof(byte);
                 Type intType = typeof(UInt32);
 
@@ -610,8 +610,8 @@ namespace WTS
         {
 
             string DomainNameString = DomainName.ToString();
-            // Allocates a BSTR that the call reads as the domain name.
-            IntPtr DomainNamePtr = Marshal.StringToBSTR(DomainNameString);
+            // Allocates an ANSI string that the call reads as the domain name.
+            IntPtr DomainNamePtr = Marshal.StringToHGlobalAnsi(DomainNameString);
 
 
 
@@ -636,7 +636,7 @@ namespace WTS
 
                 int dataSize = Marshal.SizeOf(ptrType);
                 int n = (int)bytesReturned;
-                int current = (int)buffer;
+                long current = (long)buffer;
 
                 for (int i = 0; i < n; i++)
                 {
@@ -647,8 +647,8 @@ namespace WTS
                     current += dataSize;
 
 
-                    // pServerName is a numeric field, so its number is appended rather than a
-                    // name.
+                    // pServerName is read as the server name string, so the name itself is
+                    // appended.
                     ServerNameListBuilder.Append(serverInfoArray[i].pServerName + "\n");
                 }
 
@@ -672,9 +672,9 @@ namespace WTS
             string ServerNameString = ServerName.ToString();
             string UserNameString = UserName.ToString();
 
-            // Both names are passed as BSTR pointers allocated here.
-            IntPtr ServerNamePtr = Marshal.StringToBSTR(ServerNameString);
-            IntPtr UserNamePtr = Marshal.StringToBSTR(UserNameString);
+            // Both names are passed as ANSI string pointers allocated here.
+            IntPtr ServerNamePtr = Marshal.StringToHGlobalAnsi(ServerNameString);
+            IntPtr UserNamePtr = Marshal.StringToHGlobalAnsi(UserNameString);
 
             StringBuilder MessageOut = new StringBuilder("");
 
@@ -689,13 +689,9 @@ namespace WTS
 
             if (bResult == true)
             {
-                // Appends the same buffer string once per returned byte, so the text repeats
-                // bytesReturned times.
-                for (int i = 0; i < (int)bytesReturned; i++)
-                {
+                // Appends the buffer string once.
                     MessageOut.Append(Marshal.PtrToStringAnsi(buffer) + "\n");
 
-                }
 
             }
 

@@ -125,28 +125,28 @@ namespace WTS
 
         public struct WTS_SERVER_INFO
         {
-            public UInt32 pServerName; //Unsure of type here
+            public string pServerName;
         }
         #endregion
 
         #region DLL Imports
-        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern void WTSFreeMemory(IntPtr ppBuffer);
-        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern bool WTSQuerySessionInformation(
             IntPtr hServer,
             uint sessionId,
             WTSInfoClass wtsInfoClass,
             out IntPtr ppBuffer,
             out uint pBytesReturned);
-        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern bool WTSEnumerateSessions(
           IntPtr hServer,
           Int32 reserved,
           Int32 vesrion,
           out IntPtr ppBuffer,
           out UInt32 pBytesReturned);
-        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern bool WTSQueryUserConfig(
           IntPtr pServerName,
           IntPtr pUserName,
@@ -155,7 +155,7 @@ namespace WTS
           out UInt32 pBytesReturned
           );
 
-        [DllImport("wtsapi32.dll", EntryPoint = "WTSEnumerateServers", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", EntryPoint = "WTSEnumerateServers", CallingConvention = CallingConvention.StdCall)]
         public static extern bool WTSEnumerateServers(
           IntPtr pDomainName,
           UInt32 Reserved,
@@ -165,19 +165,19 @@ namespace WTS
         );
 
 
-        [DllImport("wtsapi32.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
         public static extern bool WTSDisconnectSession(
             IntPtr hServer,
             uint sessionId,
             bool bWait);
 
-        [DllImport("wtsapi32.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
         public static extern bool WTSLogoffSession(
             IntPtr hServer,
             uint SessionId,
             bool bWait);
 
-        [DllImport("wtsapi32.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("wtsapi32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
         public static extern bool WTSSendMessage(
             IntPtr hServer,
             [MarshalAs(UnmanagedType.I4)] uint SessionId,
@@ -209,7 +209,7 @@ namespace WTS
             WTS_SESSION_INFO[] sessInfo = new WTS_SESSION_INFO[count];
             Type type = typeof(WTS_SESSION_INFO);
             int dataSize = Marshal.SizeOf(type);
-            int dataOffset = (int)buffer;
+            long dataOffset = (long)buffer;
             for (int i = 0; i < count; i++)
             {
                 sessInfo[i] = (WTS_SESSION_INFO)Marshal.PtrToStructure((System.IntPtr)dataOffset, type);
@@ -292,8 +292,8 @@ namespace WTS
             String ConnectionType = "";
             if (WTSQuerySessionInformation(IntPtr.Zero, sessionID, WTSInfoClass.WTSClientProtocolType, out buffer, out count) == true)
             {
-                // The buffer holds a single integer, so only its first four bytes are read.
-                protocolType = Marshal.ReadInt32(buffer);
+                // The buffer holds a single 16-bit integer, so only its first two bytes are read.
+                protocolType = Marshal.ReadInt16(buffer);
                 switch (protocolType)
                 {
                     case WTS_PROTOCOL_TYPE_CONSOLE:
@@ -337,7 +337,7 @@ namespace WTS
             String ClientName = "";
             if (WTSQuerySessionInformation(IntPtr.Zero, sessionID, WTSInfoClass.WTSClientName, out buffer, out count) == true)
             {
-                int dataOffset = (int)buffer;
+                long dataOffset = (long)buffer;
                 ClientName = Marshal.PtrToStringAnsi((System.IntPtr)dataOffset);
 
             }
@@ -386,7 +386,7 @@ namespace WTS
                 // very start of the buffer.
                 wSessionInfo.Address = new byte[(count - 1)];
 
-                int dataOffset = (int)buffer;
+                long dataOffset = (long)buffer;
 
                 Type type = typeof(byte);
                 Type type1 = typeof(UInt32);
@@ -422,8 +422,8 @@ namespace WTS
         private static string GETSServerNameList(string DomainName)
         {
             String DomainNameToPass = DomainName.ToString();
-            // The domain is passed to the native call as a BSTR pointer.
-            IntPtr DomainPointer = Marshal.StringToBSTR(DomainNameToPass);
+            // The domain is passed to the native call as an ANSI string pointer.
+            IntPtr DomainPointer = Marshal.StringToHGlobalAnsi(DomainNameToPass);
             UInt32 pCount = 0;
             IntPtr buffer = IntPtr.Zero;
             StringBuilder ServerNames = new StringBuilder();
@@ -435,7 +435,7 @@ namespace WTS
                 // WTS_SERVER_INFO.
                 int dataSize = Marshal.SizeOf(type);
                 int count = (int)pCount;
-                int tr = (int)buffer;
+                long tr = (long)buffer;
                 for (int i = 0; i < count; i++)
                 {
                     Servers[i] = (WTS_SERVER_INFO)Marshal.PtrToStructure((System.IntPtr)tr, type);
@@ -451,7 +451,7 @@ namespace WTS
 
         /// <summary>
         /// Returns the Terminal Server home directory setting for the user on the named server,
-        /// with each appended copy ending in a newline.
+        /// appended once and ending in a newline.
         /// </summary>
         private static string GetClientTerminalServerHomeDir(string ServerName, string UserName)
         {
@@ -459,17 +459,14 @@ namespace WTS
             UInt32 count = 0;
             String ServerNameToPass = ServerName.ToString();
             String UserNameToPass = UserName.ToString();
-            // Both names are passed to the native call as BSTR pointers.
-            IntPtr ServerPointer = Marshal.StringToBSTR(ServerNameToPass);
-            IntPtr UserNamePointer = Marshal.StringToBSTR(UserNameToPass);
+            // Both names are passed to the native call as ANSI string pointers.
+            IntPtr ServerPointer = Marshal.StringToHGlobalAnsi(ServerNameToPass);
+            IntPtr UserNamePointer = Marshal.StringToHGlobalAnsi(UserNameToPass);
             StringBuilder TSHomeDir = new StringBuilder("");
             if (WTSQueryUserConfig(ServerPointer, UserNamePointer, WTS_CONFIG_CLASS.WTSUserConfigTerminalServerHomeDir, out buffer, out count) == true)
             {
-                // The string at the start of the buffer is appended once for each unit in count.
-                for (int i = 0; i < (int)count; i++)
-                {
+                // The string at the start of the buffer is appended once.
                     TSHomeDir.Append(Marshal.PtrToStringAnsi(buffer) + "\n");
-                }
             }
             return TSHomeDir.ToString();
         }
