@@ -594,8 +594,9 @@ namespace SMWizard
                 // Cursor position in the form's client area. Example: client area at (100,50) and
                 // cursor at (250,400) give (150,350). That point is inside btnNext at (143,343)
                 // with size 128x43.
-                intX = PointToClient(Cursor.Position).X;
-                intY = PointToClient(Cursor.Position).Y;
+                Point client = PointToClient(Cursor.Position);
+                intX = client.X;
+                intY = client.Y;
 
                 // Releasing inside the label shows the hover image; releasing outside shows
                 // normal. The bounds test includes the edges.

@@ -690,8 +690,7 @@ namespace WTS
             if (bResult == true)
             {
                 // Appends the buffer string once.
-                    MessageOut.Append(Marshal.PtrToStringAnsi(buffer) + "\n");
-
+                MessageOut.Append(Marshal.PtrToStringAnsi(buffer) + "\n");
 
             }
 

@@ -36,10 +36,7 @@ namespace FenteLio
 					connection.Close();
 			}
 
-			if (result == true)
-				return true;
-
-			return false;
+			return result;
 		}
 
 		public static bool GetConnection(

@@ -466,7 +466,7 @@ namespace WTS
             if (WTSQueryUserConfig(ServerPointer, UserNamePointer, WTS_CONFIG_CLASS.WTSUserConfigTerminalServerHomeDir, out buffer, out count) == true)
             {
                 // The string at the start of the buffer is appended once.
-                    TSHomeDir.Append(Marshal.PtrToStringAnsi(buffer) + "\n");
+                TSHomeDir.Append(Marshal.PtrToStringAnsi(buffer) + "\n");
             }
             return TSHomeDir.ToString();
         }

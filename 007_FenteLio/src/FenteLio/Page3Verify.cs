@@ -387,7 +387,6 @@ namespace FenteLio
             hObject = GCHandle.Alloc(str, GCHandleType.Pinned);
             ptrBuffer = hObject.AddrOfPinnedObject();
 
-
             int stride;
             stride = width * 3;
 
